@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HeavyGunner : MonoBehaviour {
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
