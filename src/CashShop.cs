@@ -68,6 +68,7 @@ public class CashShop : LobbyMono
 		if( isBuy )
 		{
 			GameDataMgr.playerData.crystal += selectionInfo.value;
+			GameDataMgr.SaveData();
 
 			NGUITools.PlaySound( ResourceMgr.GetSound( "Ingame_jewel_get" ) );
 
@@ -187,6 +188,7 @@ public class CashShop : LobbyMono
 				//If have enough crystal then buy gold
 				GameDataMgr.playerData.crystal -= selectionInfo.buyValue;
 				GameDataMgr.playerData.gold += selectionInfo.value;
+				GameDataMgr.SaveData();
 				
 				NGUITools.PlaySound( ResourceMgr.GetSound( "Ingame_gold_get" ) );
 

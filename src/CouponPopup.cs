@@ -29,6 +29,7 @@ public class CouponPopup : LobbyMono
 			});
 
 			GameDataMgr.playerData.couponList.Remove(couponNum);
+			GameDataMgr.SaveData();
 		}
 		else
 		{

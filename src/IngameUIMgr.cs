@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityStandardAssets.CrossPlatformInput;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// In-game HUD. It sits at the bottom of popupMono, so Escape reaches its Close whenever no popup

@@ -13,6 +13,7 @@ public class LobbyMain : LobbyMono {
 	public GameObject cashShopUI;
 	public GameObject rankingUI;
 	public GameObject rankingRoot;
+	public RankingItem rankingItem;
 	public GameObject option;
 	public GameObject indemnification;
 	public GameObject randomMachine;
@@ -88,6 +89,8 @@ public class LobbyMain : LobbyMono {
 
 	void Awake() {
 		AdvertisementMgr.Init();
+		SingletonMonoBehaviour<CubeZWarNative>.Instance.init();
+		GooglePlayGames.PlayGamesPlatform.Activate();
 		indemnification.SetActive(false);
 		randomMachine.SetActive(false);
 		
@@ -100,6 +103,7 @@ public class LobbyMain : LobbyMono {
 		UIFadeInOut.TouchLock(true);
 		GameDataMgr.currentLoadLevel = GameDataMgr.Scene.Lobby;
 		GameDataMgr.LoadData();
+		SingletonMonoBehaviour<CubeZWarNative>.Instance.InAppInit(GameDataMgr.InAppInitResult, TableMgr.GetCashInfos(GoodsType.Crystal));
 
 		popupMono = new Stack<LobbyMono>();
 		popupMono.Push(this);
@@ -258,6 +262,7 @@ public class LobbyMain : LobbyMono {
 	private void AdvertisementResult(bool isSuccess) {
 		if(isSuccess) {
 			Crystal += advertisementValue;
+			GameDataMgr.SaveData();
 
 			const string keySave = "AD_Crystal";
 			// This is a running total across sessions, sent as the event value.
@@ -301,6 +306,7 @@ public class LobbyMain : LobbyMono {
 	
 	//////버튼
 	public void ClickShop(bool isShow) {
+		GameDataMgr.SaveData();
 		if(!isShow) {
 			isStartbuttonEnable = false;
 			NGUITools.SetActive(mainHide, isStartbuttonEnable);
@@ -372,6 +378,7 @@ public class LobbyMain : LobbyMono {
 		mainUI.SetActive(false);
 		rankingUI.SetActive(true);
 		rankingRoot.SetActive(true);
+		rankingItem.ShowRanking();
 		popupMono.Push(cashShopUI.GetComponent<LobbyMono>());
 		SingletonMonoBehaviour<CubeZWarNative>.Instance.ShowSmartBanner();
 	}
@@ -415,6 +422,7 @@ public class LobbyMain : LobbyMono {
 	}
 
 	public void ClickOptionClose() {
+		GameDataMgr.SaveData();
 		popupMono.Pop();
 		SingletonMonoBehaviour<CubeZWarNative>.Instance.HideBanner();
 		option.SetActive(false);
@@ -422,6 +430,7 @@ public class LobbyMain : LobbyMono {
 	}
 
 	public void ClickIndemnificationClose() {
+		GameDataMgr.SaveData();
 		popupMono.Pop();
 		indemnification.SetActive(false);
 		ChackRandomMachine();

@@ -46,7 +46,7 @@ public abstract class NpcCharacter : Character
         target.Hit(damage, HitType.Normal, false, true);
     }
     /// <summary>
-    /// Only the START event is handled; it opens the attack window when isAttack is true and closes
+    /// Only the AttackRight event is handled; it opens the attack window when isAttack is true and closes
     /// it when false.
     /// </summary>
     public override void AttackEvent(bool isAttack, int attackEvent)
@@ -56,7 +56,7 @@ public abstract class NpcCharacter : Character
         {
             switch (ae)
             {
-                case CharacterAnimator.AttackEvent.START:
+                case CharacterAnimator.AttackEvent.AttackRight:
                     AttackStart();
                     break;
             }
@@ -65,7 +65,7 @@ public abstract class NpcCharacter : Character
         {
             switch (ae)
             {
-                case CharacterAnimator.AttackEvent.START:
+                case CharacterAnimator.AttackEvent.AttackRight:
                     AttackStop();
                     break;
             }

@@ -67,7 +67,7 @@ public class Shotgun : Gun
 
 			// 총알 발사
 			if( bulletPrefab != null && dist > 0 ){
-				GameObject go = Instantiate( bulletPrefab, startBulletPoint + dir*(bulletPointLength + startOffset), targetCharacter.transform.rotation * Quaternion.Euler(Random.Range(-coneAngle, coneAngle), Random.Range(-coneAngle, coneAngle) + startAngle, 0) ) as GameObject;
+				GameObject go = Instantiate( bulletPrefab, startBulletPoint + dir*(bulletPointLength + startOffset), targetCharacter.transform.rotation * Quaternion.Euler(UnityEngine.Random.Range(-coneAngle, coneAngle), UnityEngine.Random.Range(-coneAngle, coneAngle) + startAngle, 0) ) as GameObject;
 				BulletController bulletController = go.GetComponent<BulletController>();
 
 				bulletController.speed = bulletSpeed;

@@ -531,7 +531,7 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
 
 			CashInfo data = new CashInfo();
 
-			GoodsType type = node[0].Remove(node[0].Length - 3) == "cash" ? GoodsType.Cash : GoodsType.Crystal;
+			GoodsType type = node[0].Remove(node[0].Length - 3) == "cash" ? GoodsType.Gold : GoodsType.Crystal;
 			if (!dicCashInfos.ContainsKey(type))
 			{
 				dicCashInfos.Add(type, new Dictionary<string, CashInfo>());
@@ -566,7 +566,7 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
 			}
 			data.value = values.ToArray();
 
-			EItemType type = node[0].Remove(node[0].Length - 3) == "item" ? EItemType.Consumption : EItemType.Contract;
+			EItemType type = node[0].Remove(node[0].Length - 3) == "item" ? EItemType.Shop : EItemType.Drop;
 			if (!dicShopItemInfos.ContainsKey(type))
 			{
 				dicShopItemInfos.Add(type, new Dictionary<string, ShopItemInfo>());
@@ -659,7 +659,7 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
 			data.Id = node[0];
 			data.targetId = node[1];
 			data.value = Convert.ToSingle(node[2]);
-			data.goodsType = node[3] == "1" ? GoodsType.Cash : GoodsType.Crystal;
+			data.goodsType = node[3] == "1" ? GoodsType.Gold : GoodsType.Crystal;
 			data.expId = node[4];
 			data.skillid = node[5];
 			dicShopBuyInfos[type].Add(node[1], data);

@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+// One ranking row: the run's numbers and the sprites of its loadout (an empty name shows nothing).
+public class RankingItem : MonoBehaviour
+{
+	public UILabel lbRank;
+
+	public UILabel lbWave;
+
+	public UILabel lbKill;
+
+	public UILabel lbScore;
+
+	public UISprite spCharacter;
+
+	public UISprite spWeapon;
+
+	public UISprite spPet;
+
+	public UISprite spSkill;
+
+	public UISprite[] spItems;
+
+	private List<RankingItem> rows = new List<RankingItem>();
+
+	public void SetRankingItem(int rank, int wave, int killCount, int score, string characterSkin, string weaponId, string pet, string skill, string item1, string item2, string item3)
+	{
+		// Rank 0 is the run just finished, which has no place yet.
+		lbRank.text = rank > 0 ? rank.ToString() : string.Empty;
+		lbWave.text = wave.ToString();
+		lbKill.text = killCount.ToString();
+		lbScore.text = score.ToString();
+		spCharacter.spriteName = characterSkin;
+		spWeapon.spriteName = weaponId;
+		spPet.spriteName = pet;
+		spSkill.spriteName = skill;
+		spItems[0].spriteName = item1;
+		spItems[1].spriteName = item2;
+		spItems[2].spriteName = item3;
+	}
+
+	// Lists GameDataMgr.rankingDatas, best first, in clones of this row under its parent's UITable;
+	// this row is the template and stays hidden.
+	public void ShowRanking()
+	{
+		for (int i = 0; i < rows.Count; i++)
+		{
+			Destroy(rows[i].gameObject);
+		}
+		rows.Clear();
+		List<GameDataMgr.RankingData> datas = new List<GameDataMgr.RankingData>(GameDataMgr.rankingDatas);
+		datas.Sort((a, b) => b.score.CompareTo(a.score));
+		for (int i = 0; i < datas.Count; i++)
+		{
+			GameDataMgr.RankingData data = datas[i];
+			RankingItem row = CustomMathf.Instantiate<RankingItem>(gameObject, transform.parent);
+			row.gameObject.SetActive(true);
+			row.SetRankingItem(i + 1, data.wave, data.kills, data.score, data.skin, data.weapon, data.pet, data.skill, data.items[0], data.items[1], data.items[2]);
+			rows.Add(row);
+		}
+		gameObject.SetActive(false);
+		transform.parent.GetComponent<UITable>().repositionNow = true;
+	}
+}

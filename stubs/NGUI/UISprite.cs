@@ -1,0 +1,5 @@
+// Stands in for NGUI's UISprite: keeps the sprite name.
+public class UISprite : UIBasicSprite
+{
+	public string spriteName;
+}
