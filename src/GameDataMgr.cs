@@ -117,7 +117,7 @@ public static class GameDataMgr {
 	const int rankingCount = 10;
 	const int startGold = 1000;
 	static readonly string[] coupons = { "WELCOME", "ZOMBIE", "SURVIVOR" };
-	// Minutes between compensation boxes by indemnificationCount. 0: no box, the count only rises.
+	// Minutes between compensation boxes by indemnificationCount. 0 (first lobby visit): no box, LobbyMain only raises the count.
 	static readonly int[] indemnificationTimes = { 0, 30, 60, 120, 240, 360 };
 
 	public static PlayerData playerData;

@@ -26,7 +26,7 @@ public class PlayerCharacter : Character
     // The heavy-armour form gets no SetAbility and keeps this speed.
     public float moveSpeed = 5;
 
-    public Ability ability { get; private set; }
+    private Ability ability;
     public PlayerAnimator playerAnimator { get; private set; }
     protected PlayerParts playerParts { get; private set; }
 
@@ -35,12 +35,13 @@ public class PlayerCharacter : Character
     public float OverheatMax { get; private set; }
     public bool isAttackPossibility { get; private set; }
     public float skill1RefreshTime { get; private set; }
+    public bool isReload { get { return reloadWeapon != null; } }
 
     private PlayerSkill.Ability skillAbility;
     private float heatPerShot;
     private float cooling;
     private bool isFire;
-    private bool isReload;
+    private RPG reloadWeapon;
 
     private float revivalTime = 5;
     private float heavyGunnerTime = 10;
@@ -65,10 +66,10 @@ public class PlayerCharacter : Character
     {
         base.Update();
 
-        // Reload works like a trigger: held for one frame after an RPG shot.
-        if (isReload)
+        // The RPG reloads from its shot until ReloadEnd shows the next rocket.
+        if (reloadWeapon != null && reloadWeapon.objRocket.activeSelf)
         {
-            isReload = false;
+            reloadWeapon = null;
             playerAnimator.Reload(false);
         }
 
@@ -149,7 +150,7 @@ public class PlayerCharacter : Character
             return;
         }
 
-        if (isDead || !isAttackPossibility)
+        if (isDead || !isAttackPossibility || reloadWeapon != null)
             return;
 
         weapon.Attack();
@@ -166,9 +167,9 @@ public class PlayerCharacter : Character
 
         if (weapon is RPG)
         {
+            reloadWeapon = (RPG)weapon;
             weapon.Reload();
             playerAnimator.Reload(true);
-            isReload = true;
         }
     }
 

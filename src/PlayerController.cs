@@ -39,10 +39,10 @@ public class PlayerController : CharacterController
         playerCharacter.playerAnimator.Move(facing < 0 ? -moveAmount : moveAmount);
     }
 
-    // Refused while overheated or dead; the answer is whether the character attacks.
+    // Refused while dead, overheated or reloading; the answer is whether the character attacks.
     public bool Attack(bool isAttack)
     {
-        if (playerCharacter.isDead || !playerCharacter.isAttackPossibility)
+        if (playerCharacter.isDead || !playerCharacter.isAttackPossibility || playerCharacter.isReload)
             isAttack = false;
 
         playerCharacter.playerAnimator.Attack(isAttack);

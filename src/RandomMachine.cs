@@ -39,6 +39,7 @@ public class RandomMachine : LobbyMono
 		bool isNew = lobbyMain.itemShop.UnlockCharacter(id);
 		ShowResult(id);
 		goNew.SetActive(isNew);
+		GameDataMgr.SaveData();
 	}
 
 	public void ShowResult(string id)

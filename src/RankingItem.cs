@@ -40,22 +40,23 @@ public class RankingItem : MonoBehaviour
 		spItems[2].spriteName = item3;
 	}
 
-	// Lists GameDataMgr.rankingDatas, best first, in clones of this row under its parent's UITable;
+	// Lists GameDataMgr.rankingDatas (kept best first) in clones of this row under its parent's UITable;
 	// this row is the template and stays hidden.
 	public void ShowRanking()
 	{
+		// Old rows are hidden first, so the table does not lay them out before they are gone.
 		for (int i = 0; i < rows.Count; i++)
 		{
+			rows[i].gameObject.SetActive(false);
 			Destroy(rows[i].gameObject);
 		}
 		rows.Clear();
-		List<GameDataMgr.RankingData> datas = new List<GameDataMgr.RankingData>(GameDataMgr.rankingDatas);
-		datas.Sort((a, b) => b.score.CompareTo(a.score));
-		for (int i = 0; i < datas.Count; i++)
+		for (int i = 0; i < GameDataMgr.rankingDatas.Count; i++)
 		{
-			GameDataMgr.RankingData data = datas[i];
+			GameDataMgr.RankingData data = GameDataMgr.rankingDatas[i];
 			RankingItem row = CustomMathf.Instantiate<RankingItem>(gameObject, transform.parent);
 			row.gameObject.SetActive(true);
+			row.name = (i + 1).ToString("D2");
 			row.SetRankingItem(i + 1, data.wave, data.kills, data.score, data.skin, data.weapon, data.pet, data.skill, data.items[0], data.items[1], data.items[2]);
 			rows.Add(row);
 		}

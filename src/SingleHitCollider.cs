@@ -10,8 +10,8 @@ public class SingleHitCollider : HitCollider
     private new Collider collider;
     private BulletController bullet;
     private List<Character> hitTargets = new List<Character>();
-
-    public int hitCount { get; private set; }
+    private List<Character> insideTargets = new List<Character>();
+    private int hitCount = 0;
 
     void Awake()
     {
@@ -41,6 +41,7 @@ public class SingleHitCollider : HitCollider
         if (target == null)
             return;
 
+        insideTargets.Add(target);
         if (onEnter != null)
             onEnter(target);
 
@@ -72,12 +73,22 @@ public class SingleHitCollider : HitCollider
 
     void OnTriggerExit(Collider other)
     {
-        if (isDisable || onExit == null || !IsTag(other.tag))
-            return;
-
         Character target = other.GetComponentInParent<Character>();
-        if (target != null)
+        if (target != null && insideTargets.Remove(target) && onExit != null)
             onExit(target);
+    }
+
+    /// <summary>
+    /// No exit message comes when the volume goes away, so the targets still inside leave here.
+    /// </summary>
+    void OnDisable()
+    {
+        foreach (Character target in insideTargets)
+        {
+            if (target != null && onExit != null)
+                onExit(target);
+        }
+        insideTargets.Clear();
     }
 
     /// <summary>

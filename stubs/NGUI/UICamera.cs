@@ -53,13 +53,8 @@ public class UICamera : MonoBehaviour
 	{
 		if (CanTouch(target))
 		{
-			Vector2 delta = worldPosition - lastWorldPosition;
 			Camera cam = mainCamera;
-			if (cam != null)
-			{
-				Vector3 d = cam.WorldToViewportPoint(worldPosition) - cam.WorldToViewportPoint(lastWorldPosition);
-				delta = new Vector2(d.x * Screen.width, d.y * Screen.height);
-			}
+			Vector2 delta = (cam != null) ? cam.WorldToScreenPoint(worldPosition) - cam.WorldToScreenPoint(lastWorldPosition) : worldPosition - lastWorldPosition;
 			lastWorldPosition = worldPosition;
 			target.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 		}

@@ -1,0 +1,99 @@
+// Scene and prefab building helpers: what the editor holds as serialized objects, made in code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Build
+{
+	static readonly List<GameObject> roots = new List<GameObject>();
+	static readonly List<Component> made = new List<Component>();
+	static readonly string[] widgets = { "UILabel", "UISprite", "UIWidget", "UIButton", "UIToggle", "UIProgressBar", "UIInput", "UITable",
+		"UIPanel", "UIScrollView", "UIDraggableCamera", "UISpriteAnimation", "TweenPosition", "TweenAlpha", "UIJoystick", "UIAbilityCase" };
+
+	// A scene root, built inactive so that nothing wakes before it is wired; Scene() activates the roots in order.
+	public static GameObject Root(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		roots.Add(go);
+		return go;
+	}
+
+	public static void Scene()
+	{
+		GameObject[] list = roots.ToArray();
+		roots.Clear();
+		made.Clear();
+		foreach (GameObject go in list) go.SetActive(true);
+	}
+
+	// A prefab asset registered under its Resources path; it never wakes.
+	public static GameObject Prefab(string path, Action<GameObject> build)
+	{
+		bool was = Engine.prefabMode;
+		Engine.prefabMode = true;
+		GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		build(go);
+		Engine.prefabMode = was;
+		Engine.RegisterAsset(path, go);
+		return go;
+	}
+
+	public static GameObject Child(Transform parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		foreach (Type t in components) Remember(go.AddComponent(t));
+		return go;
+	}
+
+	public static T Add<T>(Transform parent, string name) where T : Component
+	{
+		return Child(parent, name, typeof(T)).GetComponent<T>();
+	}
+
+	public static T Add<T>(GameObject go) where T : Component
+	{
+		return (T)Remember(go.AddComponent<T>());
+	}
+
+	static Component Remember(Component c)
+	{
+		made.Add(c);
+		return c;
+	}
+
+	// Fills the component's null GameObject and Component fields with new children named after the field, reusing an
+	// existing game object of that type (a back-reference such as lobbyMain) where one was built before; arrays are left.
+	public static T Fill<T>(T c, int depth = 3) where T : Component
+	{
+		int before = made.Count;
+		Fill(c, depth, before);
+		return c;
+	}
+
+	static void Fill(Component c, int depth, int before)
+	{
+		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (f.IsStatic || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+				Type ft = f.FieldType;
+				if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) || ft.IsAbstract || (UnityEngine.Object)f.GetValue(c) != null) continue;
+				if (ft == typeof(GameObject)) f.SetValue(c, Child(c.transform, f.Name));
+				else if (ft == typeof(Transform)) f.SetValue(c, Child(c.transform, f.Name).transform);
+				else if (typeof(Component).IsAssignableFrom(ft))
+				{
+					Component old = ft.Namespace == null && !widgets.Contains(ft.Name) ? made.Take(before).FirstOrDefault(m => ft.IsInstanceOfType(m)) : null;
+					if (old == null)
+					{
+						old = Child(c.transform, f.Name, ft).GetComponent(ft);
+						if (depth > 0) Fill(old, depth - 1, before);
+					}
+					f.SetValue(c, old);
+				}
+			}
+	}
+}
