@@ -10,7 +10,7 @@ public static class Build
 	static readonly List<GameObject> roots = new List<GameObject>();
 	static readonly List<Component> made = new List<Component>();
 	static readonly string[] widgets = { "UILabel", "UISprite", "UIWidget", "UIButton", "UIToggle", "UIProgressBar", "UIInput", "UITable",
-		"UIPanel", "UIScrollView", "UIDraggableCamera", "UISpriteAnimation", "TweenPosition", "TweenAlpha", "UIJoystick", "UIAbilityCase" };
+		"UIPanel", "UIScrollView", "UIDraggableCamera", "UISpriteAnimation", "TweenPosition", "TweenAlpha", "UIJoystick", "UIAbilityCase", "UILabelGroupControl" };
 
 	// A scene root, built inactive so that nothing wakes before it is wired; Scene() activates the roots in order.
 	public static GameObject Root(string name)
@@ -59,9 +59,10 @@ public static class Build
 		return (T)Remember(go.AddComponent<T>());
 	}
 
+	// Scene parts only: a prefab's part is never a back-reference.
 	static Component Remember(Component c)
 	{
-		made.Add(c);
+		if (!Engine.prefabMode) made.Add(c);
 		return c;
 	}
 

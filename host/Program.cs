@@ -49,9 +49,14 @@ public static class Host
 					return "waited " + s + " s";
 				case "press":
 					GameObject go = Find(a[1]);
+					Collider2D col = go.GetComponent<Collider2D>();
+					if (UICamera.eventHandler == null || (col != null && !col.enabled)) return "blocked: " + Path(go) + " takes no touch now";
 					UICamera.Click(go);
 					Engine.Step();
 					return "pressed " + Path(go);
+				case "type":
+					Find(a[1]).GetComponent<UIInput>().value = string.Join(" ", a.Skip(2));
+					return "typed into " + a[1];
 				case "call":
 					return Call(a[1], a.Skip(2).ToArray());
 				case "key":
@@ -85,13 +90,16 @@ public static class Host
 		return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 	}
 
-	// An active object by name, or by the end of its path ("Popup/Accept").
+	// An active object by name, or by the end of its path ("Popup/Accept"); "name#2" is the second of that name.
 	public static GameObject Find(string name)
 	{
+		int n = 1, hash = name.IndexOf('#');
+		if (hash > 0) { n = int.Parse(name.Substring(hash + 1)); name = name.Substring(0, hash); }
 		GameObject[] all = Engine.AllGameObjects().Where(g => g.activeInHierarchy).ToArray();
-		GameObject go = all.FirstOrDefault(g => g.name == name) ?? all.FirstOrDefault(g => Path(g).EndsWith("/" + name));
-		if (go == null) throw new ArgumentException("no active object " + name);
-		return go;
+		GameObject[] found = all.Where(g => g.name == name).ToArray();
+		if (found.Length == 0) found = all.Where(g => Path(g).EndsWith("/" + name)).ToArray();
+		if (found.Length < n) throw new ArgumentException("no active object " + name + (n > 1 ? "#" + n : ""));
+		return found[n - 1];
 	}
 
 	// A handler the editor wires to a button: <Type>.<Method> on the active component of that type.

@@ -13,6 +13,8 @@ public class IngameMgr : MonoBehaviour
 
     public static bool isResult { get; private set; }
 
+    PlayerAbilityMgr playerAbilityMgr;
+
     void Awake()
     {
         isResult = false;
@@ -29,6 +31,8 @@ public class IngameMgr : MonoBehaviour
 
     void Start()
     {
+        // Taken once here: PlayerAbilityMgr.EnemyDead gives exp only after Instance was asked for.
+        playerAbilityMgr = SingletonMonoBehaviour<PlayerAbilityMgr>.Instance;
         UILoading.EndTiming();
     }
 
@@ -98,7 +102,7 @@ public class IngameMgr : MonoBehaviour
         // PlayerAbilityMgr.SaveData adds every ability again.
         GameDataMgr.ingameData.playerInfo.abilityInfos.Clear();
         SingletonMonoBehaviour<PlayerMgr>.Instance.SaveData(true);
-        SingletonMonoBehaviour<PlayerAbilityMgr>.Instance.SaveData(true);
+        playerAbilityMgr.SaveData(true);
         GameDataMgr.SaveIngameData();
     }
 }

@@ -34,7 +34,7 @@ public class JoystickController : MonoBehaviour {
 
     void Start() {
         isAttack = false;
-        Transform playerTransform = PlayerMgr.Instance.transform;
+        Transform playerTransform = playerController.transform;
         cameraTransform = Camera.main.transform;
         // The offset is captured once. The camera then follows the player keeping this offset plus
         // the aim adjustment.

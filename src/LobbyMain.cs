@@ -245,6 +245,9 @@ public class LobbyMain : LobbyMono {
 	}
 
 	private void CheckAdvertisement() {
+		if(AdvertisementMgr.isAvailable && UnityEngine.Random.Range(0, 100) < advertisementPercent) {
+			btAdvertisement.Show();
+		}
 	}
 
 	private void StartButtonShow() {

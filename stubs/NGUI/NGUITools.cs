@@ -3,7 +3,12 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static float soundVolume = 1f;
+	// As in NGUI, the volume is kept in PlayerPrefs ("Sound"), so it lasts between runs.
+	public static float soundVolume
+	{
+		get { return PlayerPrefs.GetFloat("Sound", 1f); }
+		set { PlayerPrefs.SetFloat("Sound", value); }
+	}
 
 	private static AudioSource mSource;
 
