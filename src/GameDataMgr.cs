@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Text.Json;
 using UnityEngine;
 using GooglePlayGames;
+using SimpleJSON;
 
 /// <summary>
 /// Save data: the player's profile, options, local ranking and the snapshot of a paused run, kept as
@@ -286,10 +286,9 @@ public static class GameDataMgr {
 		if(!isSuccess) {
 			return;
 		}
-		using(JsonDocument json = JsonDocument.Parse(items)) {
-			foreach(JsonProperty item in json.RootElement.EnumerateObject()) {
-				CashItem.priceInfos[item.Name] = new CashItem.PriceInfo(item.Value.GetProperty("Price").GetString());
-			}
+		JSONNode json = JSONNode.Parse(items);
+		foreach(string id in TableMgr.GetCashInfos(GoodsType.Crystal)) {
+			CashItem.priceInfos[id] = new CashItem.PriceInfo(json[id]["Price"].Value);
 		}
 	}
 }

@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
 	{
 		GameDataMgr.playerData = null;
 		typeof(UIFadeInOut).GetField("isTouchLock", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		typeof(TableMgr).GetField("_currentLocalize", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1);
 		UnityEngine.Random.InitState(seed);
 		Host.Boot();
 		Engine.Run(3);
@@ -64,6 +65,17 @@ public abstract class GameTest : IDisposable
 	protected static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	// Equips weapon, pet and skill, saves, and starts a run from the lobby; returns at the end of the fade, before the first wave.
+	protected PlayerCharacter StartRun(string weapon = "W001", string pet = "", string skill = null)
+	{
+		GameDataMgr.playerData.equipWeaponID = weapon;
+		GameDataMgr.playerData.equipPet = pet;
+		if (skill != null) GameDataMgr.playerData.selectSkills.Add(skill);
+		GameDataMgr.SaveData();
+		Do("press StartButton", "wait 3");
+		return Find<PlayerMgr>().playerCharacter;
 	}
 
 	protected void NoErrors()
