@@ -84,7 +84,6 @@ namespace UnityEngine
 
 		public void SetTrigger(int id) { triggers.Add(id); }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-		public void ResetTrigger(int id) { triggers.Remove(id); }
 		public void SetBool(int id, bool value) { values[id] = value ? 1 : 0; }
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetFloat(int id, float value) { values[id] = value; }
@@ -92,8 +91,6 @@ namespace UnityEngine
 		public void SetInteger(int id, int value) { values[id] = value; }
 		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
 		public float GetFloat(int id) { float v; return values.TryGetValue(id, out v) ? v : 0; }
-		public bool GetBool(int id) { return GetFloat(id) != 0; }
-		public int GetInteger(int id) { return (int)GetFloat(id); }
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
 		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
@@ -109,9 +106,6 @@ namespace UnityEngine
 			return new AnimatorStateInfo { m_Tag = s.tag, length = s.length, normalizedTime = s.length > 0 ? times[layerIndex] / s.length : 1 };
 		}
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-
-		// The name of the state playing on a layer (for the host's display and checks).
-		public string CurrentState(int layer) { Ready(); return current == null || layer >= current.Length || current[layer] == null ? null : current[layer].name; }
 
 		void Ready()
 		{
@@ -228,7 +222,6 @@ namespace UnityEngine
 		}
 		public AnimationState this[string name] { get { return m_States.FirstOrDefault(s => s.m_Name == name); } }
 		public bool isPlaying { get { return m_States.Any(s => s.playing); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 		public bool Play() { return m_States.Count > 0 && Play(m_States[0].m_Name); }
 		public bool Play(string name)
 		{

@@ -10,19 +10,17 @@ namespace UnityEngine
 	{
 		[SerializeField] internal AudioClip m_Clip;
 		[SerializeField] internal float m_Volume = 1, m_Pitch = 1;
-		[SerializeField] internal bool m_Loop, m_PlayOnAwake = true, m_Mute;
+		[SerializeField] internal bool m_Loop, m_PlayOnAwake = true;
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = true; }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 		internal override void OnAwake() { if (m_PlayOnAwake && m_Clip != null && m_Enabled) Play(); }
@@ -30,16 +28,11 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		[SerializeField] internal float m_FieldOfView = 60, m_OrthographicSize = 5, m_Near = 0.3f, m_Far = 1000, m_Depth;
+		[SerializeField] internal float m_FieldOfView = 60, m_OrthographicSize = 5, m_Depth;
 		[SerializeField] internal bool m_Orthographic;
-		[SerializeField] internal int m_CullingMask = -1;
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
-		public float farClipPlane { get { return m_Far; } set { m_Far = value; } }
 		public float depth { get { return m_Depth; } set { m_Depth = value; } }
-		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
@@ -68,7 +61,6 @@ namespace UnityEngine
 			Vector3 v = WorldToViewportPoint(p);
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z)); }
 	}
 
 	public class Light : Behaviour
@@ -111,7 +103,6 @@ namespace UnityEngine
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool receiveShadows { get { return m_ReceiveShadows; } set { m_ReceiveShadows = value; } }
 		public bool useLightProbes { get { return m_UseLightProbes; } set { m_UseLightProbes = value; } }
-		public Material sharedMaterial { get { return instance ?? m_SharedMaterial; } set { m_SharedMaterial = value; instance = null; } }
 		// Each renderer gets its own copy on first access, as in Unity.
 		public Material material
 		{

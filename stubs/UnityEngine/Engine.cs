@@ -21,7 +21,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<Tuple<MonoBehaviour, string, float, float>> invokes = new List<Tuple<MonoBehaviour, string, float, float>>();
+		static readonly List<Tuple<MonoBehaviour, string, float>> invokes = new List<Tuple<MonoBehaviour, string, float>>();
 		static readonly List<Tuple<Object, float>> destroys = new List<Tuple<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static int pendingLevel = -1;
@@ -109,7 +109,6 @@ namespace UnityEngine
 				if (inv.Item3 > Time.time || !invokes.Contains(inv)) continue;
 				invokes.Remove(inv);
 				if (inv.Item1.m_Destroyed) continue;
-				if (inv.Item4 > 0) invokes.Add(Tuple.Create(inv.Item1, inv.Item2, Time.time + inv.Item4, inv.Item4));
 				if (!Call(inv.Item1, inv.Item2, null)) Debug.LogError("Trying to Invoke method: " + inv.Item1.GetType().Name + "." + inv.Item2 + " couldn't be called.");
 			}
 			inEndOfFrame = true;
@@ -278,9 +277,9 @@ namespace UnityEngine
 				if (match(c)) { c.m_Done = true; coroutines.Remove(c); }
 		}
 
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void Invoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(Tuple.Create(owner, method, Time.time + time, repeat));
+			invokes.Add(Tuple.Create(owner, method, Time.time + time));
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{

@@ -1,13 +1,11 @@
 // Stand-in for Unity physics, kept plain: world-space spheres, capsules and axis-aligned boxes; raycasts with layer masks;
-// trigger messages; rigidbodies moved by their velocity (no gravity, no collision response); NavMeshAgent walking straight.
+// trigger messages (a Rigidbody on one side, no gravity, no collision response); NavMeshAgent walking straight.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Collider : Component
 	{
 		[SerializeField] internal bool m_Enabled = true;
@@ -73,23 +71,9 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		[SerializeField] internal Vector3 m_Velocity;
-		[SerializeField] internal float m_Mass = 1, m_Drag;
 		[SerializeField] internal bool m_UseGravity = true, m_IsKinematic;
-		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public float mass { get { return m_Mass; } set { m_Mass = value; } }
-		public float drag { get { return m_Drag; } set { m_Drag = value; } }
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) force *= Time.deltaTime / m_Mass;
-			else if (mode == ForceMode.Acceleration) force *= Time.deltaTime;
-			else if (mode == ForceMode.Impulse) force /= m_Mass;
-			m_Velocity += force;
-		}
-		public void MovePosition(Vector3 position) { transform.position = position; }
 	}
 
 	public struct RaycastHit
@@ -97,8 +81,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -248,12 +230,6 @@ namespace UnityEngine
 			float dt = Time.deltaTime;
 			foreach (Component c in all)
 			{
-				Rigidbody rb = c as Rigidbody;
-				if (rb != null && !rb.m_Destroyed && !rb.m_IsKinematic && rb.m_Velocity != Vector3.zero)
-				{
-					rb.transform.position += rb.m_Velocity * dt;
-					rb.m_Velocity *= Math.Max(0, 1 - rb.m_Drag * dt);
-				}
 				NavMeshAgent agent = c as NavMeshAgent;
 				if (agent != null && agent.isActiveAndEnabled && !agent.m_Destroyed) agent.Move(dt);
 			}
@@ -292,19 +268,16 @@ namespace UnityEngine
 
 	public class NavMeshAgent : Behaviour
 	{
-		[SerializeField] internal float m_Speed = 3.5f, m_StoppingDistance, m_AngularSpeed = 120;
+		[SerializeField] internal float m_Speed = 3.5f, m_StoppingDistance;
 		bool stopped, hasPath;
 		Vector3 target;
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
 		public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
-		public float angularSpeed { get { return m_AngularSpeed; } set { m_AngularSpeed = value; } }
 		public Vector3 destination { get { return target; } set { SetDestination(value); } }
 		public Vector3 velocity { get; private set; }
-		public float remainingDistance { get { Vector3 d = target - transform.position; d.y = 0; return hasPath ? d.magnitude : 0; } }
 		public bool SetDestination(Vector3 t) { target = t; hasPath = true; return true; }
 		public void Stop() { stopped = true; velocity = Vector3.zero; }
 		public void Resume() { stopped = false; }
-		public void Warp(Vector3 position) { transform.position = position; }
 
 		internal void Move(float dt)
 		{

@@ -66,13 +66,11 @@ namespace UnityEngine
 	{
 		static int level = 7;
 		public static void SetQualityLevel(int index) { level = index; }
-		public static int GetQualityLevel() { return level; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.log(Convert.ToString(message, System.Globalization.CultureInfo.InvariantCulture)); }
-		public static void LogWarning(object message) { Engine.log("Warning: " + message); }
 		public static void LogError(object message)
 		{
 			Engine.errors.Add(Convert.ToString(message));
@@ -104,8 +102,6 @@ namespace UnityEngine
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value); }
@@ -192,6 +188,5 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
 	}
 }
