@@ -84,6 +84,7 @@ public static class Build
 				Type ft = f.FieldType;
 				if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) || ft.IsAbstract || (UnityEngine.Object)f.GetValue(c) != null) continue;
 				if (ft == typeof(GameObject)) f.SetValue(c, Child(c.transform, f.Name));
+				else if (ft == typeof(UILabelGroupControl)) f.SetValue(c, Group(c.transform, f.Name));
 				else if (ft == typeof(Transform)) f.SetValue(c, Child(c.transform, f.Name).transform);
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
@@ -96,5 +97,53 @@ public static class Build
 					f.SetValue(c, old);
 				}
 			}
+	}
+
+	// A touch target with its handler wired by name, as the editor's onClick list holds it.
+	public static UIButton Button(Transform parent, string name, MonoBehaviour target, string method)
+	{
+		UIButton button = Child(parent, name, typeof(BoxCollider2D), typeof(UIButton)).GetComponent<UIButton>();
+		if (target != null) button.onClick.Add(new EventDelegate(target, method));
+		return button;
+	}
+
+	public static UILabelGroupControl Group(Transform parent, string name)
+	{
+		UILabelGroupControl group = Add<UILabelGroupControl>(parent, name);
+		Add<UILabel>(group.transform, "Text");
+		return group;
+	}
+
+	public static UISprite[] Sprites(Transform parent, string name, int count)
+	{
+		UISprite[] sprites = new UISprite[count];
+		for (int i = 0; i < count; i++) sprites[i] = Add<UISprite>(parent, name + i);
+		return sprites;
+	}
+
+	// The shared accept/choose popup of both scenes.
+	public static LobbyPopup Popup(Transform parent)
+	{
+		LobbyPopup popup = Add<LobbyPopup>(parent, "LobbyPopup");
+		popup.goPopup = Child(popup.transform, "Popup");
+		popup.lbContent = Add<UILabel>(popup.goPopup.transform, "lbContent");
+		popup.goChoose = Child(popup.goPopup.transform, "Choose");
+		popup.btChooseAccept = Button(popup.goChoose.transform, "PopupYes", null, null);
+		popup.btChooseCancel = Button(popup.goChoose.transform, "PopupNo", null, null);
+		popup.goAccept = Child(popup.goPopup.transform, "Accept");
+		popup.btAccept = Button(popup.goAccept.transform, "PopupOk", null, null);
+		return popup;
+	}
+
+	// The cash shop's row, a prefab the scene holds.
+	public static GameObject CashItem()
+	{
+		return Prefab("Lobby/CashItem", go =>
+		{
+			CashItem item = Add<CashItem>(go);
+			Add<BoxCollider2D>(go);
+			item.button = Add<UIButton>(go);
+			Fill(item);
+		});
 	}
 }

@@ -89,14 +89,7 @@ public static class Lobby
 		cash.scrollView = Add<UIScrollView>(cash.transform, "ScrollView");
 		cash.tfGoldList = Add<UITable>(cash.scrollView.transform, "GoldList").transform;
 		cash.tfCrystalList = Add<UITable>(cash.scrollView.transform, "CrystalList").transform;
-		cash.baseItem = Prefab("Lobby/CashItem", go =>
-		{
-			CashItem item = Add<CashItem>(go);
-			Add<BoxCollider2D>(go);
-			item.button = Add<UIButton>(go);
-			item.lbCurrency = Group(go.transform, "lbCurrency");
-			Fill(item);
-		});
+		cash.baseItem = CashItem();
 
 		// The ranking: rankingItem is the template row in rankingRoot's table (its Escape goes through the cash shop).
 		main.rankingUI = Child(mt, "Ranking");
@@ -177,26 +170,11 @@ public static class Lobby
 		Button(quit.transform, "QuitAccept", quit, "ClickQuitAccept");
 		Button(quit.transform, "QuitCancel", main, "ClickQuitClose");
 		Fill(quit);
-		LobbyPopup popup = Add<LobbyPopup>(mt, "LobbyPopup");
-		popup.lobbyMain = main;
-		popup.goPopup = Child(popup.transform, "Popup");
-		popup.lbContent = Add<UILabel>(popup.goPopup.transform, "lbContent");
-		popup.goChoose = Child(popup.goPopup.transform, "Choose");
-		popup.btChooseAccept = Button(popup.goChoose.transform, "PopupYes", null, null);
-		popup.btChooseCancel = Button(popup.goChoose.transform, "PopupNo", null, null);
-		popup.goAccept = Child(popup.goPopup.transform, "Accept");
-		popup.btAccept = Button(popup.goAccept.transform, "PopupOk", null, null);
+		Popup(mt).lobbyMain = main;
 
 		// The character preview: PlayerMgr builds the equipped character and pet under this stage.
 		Add<PlayerMgr>(Root("CharacterStage").transform, "PlayerMgr");
 		Scene();
-	}
-
-	static UIButton Button(Transform parent, string name, MonoBehaviour target, string method)
-	{
-		UIButton button = Child(parent, name, typeof(BoxCollider2D), typeof(UIButton)).GetComponent<UIButton>();
-		if (target != null) button.onClick.Add(new EventDelegate(target, method));
-		return button;
 	}
 
 	// A handler taking one argument, e.g. ItemShop.ClickListTap(UIToggle).
@@ -223,19 +201,5 @@ public static class Lobby
 		LobbyEventButton button = Add<LobbyEventButton>(go);
 		Tween(go, button, "MoveFinish");
 		return button;
-	}
-
-	static UILabelGroupControl Group(Transform parent, string name)
-	{
-		UILabelGroupControl group = Add<UILabelGroupControl>(parent, name);
-		Add<UILabel>(group.transform, "Text");
-		return group;
-	}
-
-	static UISprite[] Sprites(Transform parent, string name, int count)
-	{
-		UISprite[] sprites = new UISprite[count];
-		for (int i = 0; i < count; i++) sprites[i] = Add<UISprite>(parent, name + i);
-		return sprites;
 	}
 }
