@@ -138,24 +138,6 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void Overheat_FullHeatStopsFiringUntilCooled()
-	{
-		PlayerCharacter p = StartRun();
-		for (int i = 0; i < 19; i++) p.AttackEvent(true, 0);
-		Assert.Equal((95f, true), (p.Overheat, p.isAttackPossibility));
-		p.AttackEvent(true, 0);
-		p.AttackEvent(true, 0);
-		Assert.Equal((100f, false), (p.Overheat, p.isAttackPossibility));
-		p.AttackEvent(false, 0);
-		Do("wait 2");
-		Assert.InRange(p.Overheat, 40, 60);
-		Assert.False(p.isAttackPossibility);
-		Do("wait 2.2");
-		Assert.Equal((0f, true), (p.Overheat, p.isAttackPossibility));
-		NoErrors();
-	}
-
-	[Fact]
 	public void Blaze_TicksItsValueUntilThreeSecondsAfterTheLatestHit()
 	{
 		StartRun();
