@@ -73,7 +73,7 @@ public class UILoading : MonoBehaviour
 
     private void Start()
     {
-        
+        StartAnim();
     }
 
     private void Update()
