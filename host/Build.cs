@@ -29,14 +29,21 @@ public static class Build
 		foreach (GameObject go in list) go.SetActive(true);
 	}
 
-	// A prefab asset registered under its Resources path; it never wakes.
-	public static GameObject Prefab(string path, Action<GameObject> build)
+	// A prefab asset (it never wakes) that the scenes or other prefabs point at.
+	public static GameObject Asset(string name, Action<GameObject> build)
 	{
 		bool was = Engine.prefabMode;
 		Engine.prefabMode = true;
-		GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		GameObject go = new GameObject(name);
 		build(go);
 		Engine.prefabMode = was;
+		return go;
+	}
+
+	// A prefab asset registered under its Resources path.
+	public static GameObject Prefab(string path, Action<GameObject> build)
+	{
+		GameObject go = Asset(path.Substring(path.LastIndexOf('/') + 1), build);
 		Engine.RegisterAsset(path, go);
 		return go;
 	}
@@ -138,7 +145,7 @@ public static class Build
 	// The cash shop's row, a prefab the scene holds.
 	public static GameObject CashItem()
 	{
-		return Prefab("Lobby/CashItem", go =>
+		return Asset("CashItem", go =>
 		{
 			CashItem item = Add<CashItem>(go);
 			Add<BoxCollider2D>(go);

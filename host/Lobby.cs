@@ -68,7 +68,7 @@ public static class Lobby
 		top.lbExplanation = Add<UILabel>(top.goExplanation.transform, "lbExplanation");
 		shop.selectionItem = Add<SelectionItem>(shop.transform, "SelectionItem");
 		shop.selectionItem.spItems = Sprites(shop.selectionItem.transform, "spItem", 3);
-		shop.baseItem = Prefab("Lobby/ShopItem", go =>
+		shop.baseItem = Asset("ShopItem", go =>
 		{
 			ShopItem item = Add<ShopItem>(go);
 			Add<BoxCollider2D>(go);
@@ -120,7 +120,7 @@ public static class Lobby
 		language.title = Group(language.transform, "Title");
 		language.tfList = Add<UITable>(language.transform, "LanguageList").transform;
 		language.tfList.GetComponent<UITable>().columns = 4;
-		language.languageButton = Prefab("Lobby/LanguageButton", go =>
+		language.languageButton = Asset("LanguageButton", go =>
 		{
 			LanguageButton button = Add<LanguageButton>(go);
 			Add<BoxCollider2D>(go);

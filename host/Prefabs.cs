@@ -11,8 +11,6 @@ public static class Prefabs
 
 	public static void Register()
 	{
-		Engine.prefabMode = true;
-
 		// Animator controllers: one per weapon for the player; the enemies and pets share one each.
 		string[] weapons = { "Gun", "Shotgun", "Sniper", "Minigun", "RPG", "Railgun", "Bow", "FlameThrower", "IceThrower" };
 		float[] periods = { 0.2f, 0.6f, 1, 0.2f, 0.4f, 0.8f, 0.6f, 0.2f, 0.2f };
@@ -34,12 +32,12 @@ public static class Prefabs
 		// Pieces the prefabs point at.
 		tracer = Bullet("Tracer", false);
 		flash = Flash("GunFlash", false);
-		GameObject explosion = Asset("Explosion", go => Particle(go, 1, true)), blast = Asset("Blast", go => Particle(go, 0.5f, false));
-		GameObject aim = Asset("Aim", go => { B.Add<AimController>(go); B.Add<UISprite>(go.transform, "Reticle"); });
-		GameObject flame = Asset("Flame", go => B.Add<ParticleSystem>(go)), flameBullet = Bullet("FlameBullet", true, 0.6f);
+		GameObject explosion = B.Asset("Explosion", go => Particle(go, 1, true)), blast = B.Asset("Blast", go => Particle(go, 0.5f, false));
+		GameObject aim = B.Asset("Aim", go => { B.Add<AimController>(go); B.Add<UISprite>(go.transform, "Reticle"); });
+		GameObject flame = B.Asset("Flame", go => B.Add<ParticleSystem>(go)), flameBullet = Bullet("FlameBullet", true, 0.6f);
 		GameObject[] arrows = { Bullet("ArrowCritical", true), Bullet("ArrowPierce", true), Bullet("ArrowMulti", true), Bullet("ArrowBomber", true) };
-		deadEffect = Asset("DeadEffect", go => { B.Add<CharacterDeadEffect>(go); B.Add<Animation>(go).AddClip("Dead", 1); B.Add<MeshRenderer>(go.transform, "Pieces"); });
-		GameObject fragment = Asset("BoomerExplosion", go =>
+		deadEffect = B.Asset("DeadEffect", go => { B.Add<CharacterDeadEffect>(go); B.Add<Animation>(go).AddClip("Dead", 1); B.Add<MeshRenderer>(go.transform, "Pieces"); });
+		GameObject fragment = B.Asset("BoomerExplosion", go =>
 		{
 			go.transform.position = new Vector3(0, 0.1f, 0);
 			Trigger(go, 4);
@@ -77,7 +75,7 @@ public static class Prefabs
 			b.bulletSpeed = 30;
 			b.bulletPrefabs = arrows;
 			b.attackBowSounds = new AudioClip[4];
-			b.goSelectEffect = Asset("BowSelector", s => B.Add<ParticleSystem>(s));
+			b.goSelectEffect = B.Asset("BowSelector", s => B.Add<ParticleSystem>(s));
 			b.goExplosionEffect = explosion;
 			b.goLaserScope = B.Child(go.transform, "LaserScope", typeof(MeshRenderer));
 			b.goLaserScope.SetActive(false);
@@ -165,7 +163,6 @@ public static class Prefabs
 			a.AddClip("LogoFadeOut", 1);
 		});
 
-		Engine.prefabMode = false;
 	}
 
 	// Layer 0 moves and dies; the last layer attacks (Exit at its default's time 0; continuous weapons Enter on layer 1).
@@ -194,14 +191,6 @@ public static class Prefabs
 		return c;
 	}
 
-	// A prefab other prefabs point at, with no Resources path (Register keeps Engine.prefabMode on).
-	static GameObject Asset(string name, Action<GameObject> build)
-	{
-		GameObject go = new GameObject(name);
-		build(go);
-		return go;
-	}
-
 	static ParticleSystem Particle(GameObject go, float duration, bool timed)
 	{
 		ParticleSystem p = B.Add<ParticleSystem>(go);
@@ -223,7 +212,7 @@ public static class Prefabs
 	// A bullet flies its distance (BulletController); a projectile also hits by trigger (SingleHitCollider).
 	static GameObject Bullet(string name, bool hits, float radius = 0.5f, float dist = 50)
 	{
-		return Asset(name, go =>
+		return B.Asset(name, go =>
 		{
 			B.Add<MeshRenderer>(go);
 			B.Add<BulletController>(go).dist = dist;
@@ -236,7 +225,7 @@ public static class Prefabs
 	// A muzzle flash: GunFlash fades its light; the Railgun's also plays its particles.
 	static GameObject Flash(string name, bool particles)
 	{
-		return Asset(name, go =>
+		return B.Asset(name, go =>
 		{
 			B.Add<GunFlash>(go);
 			if (particles) B.Add<ParticleSystem>(go);

@@ -101,9 +101,11 @@ public static class Stage
 		// Enemies: arrows at the screen edge for those out of sight, and eight spawn points around the player's start.
 		EnemyMgr enemyMgr = B.Add<EnemyMgr>(enemies);
 		enemyMgr.positionIconRoot = B.Child(t, "EnemyIcons").transform;
-		enemyMgr.positionIconPrefab = Engine.NewPrefab("EnemyPositionIcon");
-		enemyMgr.positionIconPrefab.AddComponent<UISprite>();
-		enemyMgr.positionIconPrefab.AddComponent<UIEnemyPositionIcon>();
+		enemyMgr.positionIconPrefab = B.Asset("EnemyPositionIcon", go =>
+		{
+			go.AddComponent<UISprite>();
+			go.AddComponent<UIEnemyPositionIcon>();
+		});
 		for (int i = 0; i < 8; i++)
 			B.Child(enemies.transform, "EnemyPoint" + (i + 1), typeof(EnemyPoint)).transform.position = Quaternion.Euler(0, i * 45, 0) * Vector3.forward * 16;
 

@@ -23,7 +23,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Tuple<MonoBehaviour, string, float>> invokes = new List<Tuple<MonoBehaviour, string, float>>();
 		static readonly List<Tuple<Object, float>> destroys = new List<Tuple<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Tuple<Type, string, int, Type>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int, Type>, MethodInfo>();
 		static int pendingLevel = -1;
 		static bool inEndOfFrame;
 
@@ -36,21 +36,12 @@ namespace UnityEngine
 			if (go != null) { go.m_IsAsset = true; roots.Remove(go); }
 			assets[path] = asset;
 		}
-		public static GameObject NewPrefab(string name)
-		{
-			bool was = prefabMode;
-			prefabMode = true;
-			GameObject go = new GameObject(name);
-			prefabMode = was;
-			return go;
-		}
 		public static void LoadLevel(int index) { pendingLevel = index; }
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
 		public static void Pause(bool pause) { Broadcast("OnApplicationPause", pause); }
 		public static void Quit() { Broadcast("OnApplicationQuit", null); quitRequested = true; }
 		public static void Run(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += step) Step(); }
 		public static IEnumerable<GameObject> AllGameObjects() { return Components().Select(c => c.gameObject).Distinct(); }
-		public static GameObject Find(string name) { return AllGameObjects().FirstOrDefault(g => g.name == name); }
 
 		// Ends every scene object (persistent ones too) and the frame state, for a fresh start.
 		public static void Reset()
@@ -198,7 +189,7 @@ namespace UnityEngine
 		// ---- messages by name ----
 		internal static MethodInfo FindMethod(Type type, string name, int argc, object arg = null)
 		{
-			string key = type.FullName + ":" + name + ":" + argc + ":" + (arg == null ? "" : arg.GetType().FullName);
+			Tuple<Type, string, int, Type> key = Tuple.Create(type, name, argc, arg == null ? null : arg.GetType());
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
