@@ -1,4 +1,4 @@
-// The prefabs and animator controllers the editor would hold, with blank art, under their Resources paths (gaps.md F.1).
+// The prefabs and animator controllers the editor would hold, with blank art, under their Resources paths.
 using System;
 using UnityEngine;
 using B = Build;

@@ -102,7 +102,7 @@ public static class Host
 		return found[n - 1];
 	}
 
-	// A handler the editor wires to a button: <Type>.<Method> on the active component of that type.
+	// A handler the editor wires to a button: a public <Type>.<Method> on the active component of that type.
 	static string Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
@@ -110,9 +110,9 @@ public static class Host
 		Component c = Engine.AllGameObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>())
 			.FirstOrDefault(m => m.GetType().Name == type);
 		if (c == null) throw new ArgumentException("no active " + type);
-		MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+		MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-		if (m == null) throw new ArgumentException(type + " has no " + method + " taking " + args.Length + " arguments");
+		if (m == null) throw new ArgumentException(type + " has no public " + method + " taking " + args.Length + " arguments");
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		m.Invoke(c, values);
 		Engine.Step();

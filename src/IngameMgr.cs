@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// In-game flow: sets up the run (new or continued), offers a revival when the player dies, shows the
-/// results and goes back to the lobby. The gold of a run is what was picked up plus score / 10.
+/// results and goes back to the lobby. The gold of a run is what was picked up.
 /// </summary>
 public class IngameMgr : MonoBehaviour
 {
@@ -73,8 +73,6 @@ public class IngameMgr : MonoBehaviour
         isResult = true;
 
         SingletonMonoBehaviour<PlayerMgr>.Instance.GameEnd();
-        GameDataMgr.IngamePlayerInfo playerInfo = GameDataMgr.ingameData.playerInfo;
-        playerInfo.gold += playerInfo.score / 10;
 
         ingameResult.gameObject.SetActive(true);
         ingameResult.ShowResult();

@@ -83,13 +83,9 @@ namespace UnityEngine
 		}
 
 		public void SetTrigger(int id) { triggers.Add(id); }
-		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void SetBool(int id, bool value) { values[id] = value ? 1 : 0; }
-		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetFloat(int id, float value) { values[id] = value; }
-		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
 		public void SetInteger(int id, int value) { values[id] = value; }
-		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
 		public float GetFloat(int id) { float v; return values.TryGetValue(id, out v) ? v : 0; }
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
@@ -204,7 +200,6 @@ namespace UnityEngine
 		internal bool playing;
 		public float time;
 		public float speed = 1;
-		public string name { get { return m_Name; } }
 		public float length { get { return m_Length; } }
 		public float normalizedTime { get { return m_Length > 0 ? time / m_Length : 1; } set { time = value * m_Length; } }
 	}
@@ -232,7 +227,6 @@ namespace UnityEngine
 			s.playing = true;
 			return true;
 		}
-		public void Stop() { foreach (AnimationState s in m_States) s.playing = false; }
 		public void Sample() { }
 
 		internal override void Tick()

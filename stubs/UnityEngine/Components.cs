@@ -32,7 +32,6 @@ namespace UnityEngine
 		[SerializeField] internal bool m_Orthographic;
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float depth { get { return m_Depth; } set { m_Depth = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
@@ -79,20 +78,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Material() { name = "Material"; }
-		public Material(Material source)
-		{
-			name = source.name;
-			colors = new Dictionary<string, Color>(source.colors);
-			floats = new Dictionary<string, float>(source.floats);
-		}
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
-		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float f; return floats.TryGetValue(propertyName, out f) ? f : 0; }
+		public Material(Material source) { name = source.name; }
+		public void SetColor(string propertyName, Color value) { }
+		public void SetFloat(string propertyName, float value) { }
 	}
 
 	public class Renderer : Component

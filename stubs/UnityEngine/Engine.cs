@@ -228,9 +228,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine, m_Method = routine.GetType().Name };
-			int cut = c.m_Method.IndexOf('>');
-			if (c.m_Method.StartsWith("<") && cut > 0) c.m_Method = c.m_Method.Substring(1, cut - 1);
+			Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -275,10 +273,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => i.Item1 == owner && (method == null || i.Item2 == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => i.Item1 == owner && i.Item2 == method);
 		}
 
 		// ---- destroy ----

@@ -40,7 +40,6 @@ namespace UnityEngine
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
-		public int direction { get { return m_Direction; } set { m_Direction = value; } }
 		internal override void Shape(out Vector3 a, out Vector3 b, out float r)
 		{
 			Vector3 axis = m_Direction == 0 ? Vector3.right : m_Direction == 2 ? Vector3.forward : Vector3.up;
@@ -273,7 +272,6 @@ namespace UnityEngine
 		Vector3 target;
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
 		public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
-		public Vector3 destination { get { return target; } set { SetDestination(value); } }
 		public Vector3 velocity { get; private set; }
 		public bool SetDestination(Vector3 t) { target = t; hasPath = true; return true; }
 		public void Stop() { stopped = true; velocity = Vector3.zero; }

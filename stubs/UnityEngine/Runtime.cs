@@ -44,7 +44,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string version = "1.0.0";
 		public static bool isPlaying { get { return true; } }
-		public static int loadedLevel { get { return Engine.loadedLevel; } }
 		public static void LoadLevel(int index) { Engine.LoadLevel(index); }
 		public static void Quit() { Engine.Quit(); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
@@ -64,8 +63,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int level = 7;
-		public static void SetQualityLevel(int index) { level = index; }
+		public static void SetQualityLevel(int index) { }
 	}
 
 	public static class Debug
@@ -136,7 +134,6 @@ namespace UnityEngine
 	}
 	public class AudioClip : Object
 	{
-		public float length { get { return 0; } }
 	}
 	public class Sprite : Object { }
 

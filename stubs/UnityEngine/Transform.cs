@@ -34,7 +34,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position, scale = lossyScale;
@@ -75,7 +74,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -93,7 +91,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void LookAt(Vector3 worldPosition) { forward = worldPosition - position; }
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 
 	public class RectTransform : Transform

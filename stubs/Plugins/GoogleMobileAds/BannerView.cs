@@ -24,10 +24,5 @@ namespace GoogleMobileAds.Api
 		{
 			isShown = false;
 		}
-
-		public void Destroy()
-		{
-			isShown = false;
-		}
 	}
 }
