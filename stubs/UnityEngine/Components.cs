@@ -1,7 +1,6 @@
 // Stand-in for Unity's audio, camera, rendering and effect components: they keep the values they are given;
 // AudioSource.isPlaying follows Play/Stop/Pause; Camera projects points for the UI.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine

@@ -270,9 +270,9 @@ namespace UnityEngine
 		{
 			invokes.Add(Tuple.Create(owner, method, Time.time + time));
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		internal static void CancelInvoke(MonoBehaviour owner)
 		{
-			invokes.RemoveAll(i => i.Item1 == owner && (method == null || i.Item2 == method));
+			invokes.RemoveAll(i => i.Item1 == owner);
 		}
 
 		// ---- destroy ----
@@ -306,7 +306,7 @@ namespace UnityEngine
 				c.m_Destroyed = true;
 				c.m_GameObject.m_Components.Remove(c);
 				StopCoroutines(co => co.m_Owner == c);
-				CancelInvoke(c as MonoBehaviour, null);
+				CancelInvoke(c as MonoBehaviour);
 			}
 			else
 			{
@@ -334,7 +334,7 @@ namespace UnityEngine
 			{
 				c.m_Destroyed = true;
 				StopCoroutines(co => co.m_Owner == c);
-				if (c is MonoBehaviour) CancelInvoke((MonoBehaviour)c, null);
+				if (c is MonoBehaviour) CancelInvoke((MonoBehaviour)c);
 			}
 			foreach (Transform t in go.transform.m_Children) MarkDestroyed(t.gameObject);
 		}
