@@ -128,7 +128,7 @@ public class Bow : Gun
         NpcCharacter[] targets = EnemyMgr.AreaFindEnemys(hitCollider.transform.position, 4, false);
         for (int i = 0; i < targets.Length; i++)
         {
-            int totalDamage = damage;
+            int totalDamage = GetBowDamage(BowType.Bomber);
             bool isCritical = GetDamage(ref totalDamage);
             targets[i].Hit(totalDamage, HitType.Normal, isCritical, true);
         }

@@ -45,8 +45,9 @@ public class ContinueGameCount : MonoBehaviour
 			spBack.alpha = Mathf.Lerp(currentAlpha, 0, time);
 			yield return 0;
 		}
-		spBack.alpha = 0;
 		NGUITools.SetActive(spBack.gameObject, false);
+		// Hidden now, so the backdrop gets its starting alpha back for the next Show.
+		spBack.alpha = currentAlpha;
 	}
 
 	public void Hide()
@@ -57,6 +58,8 @@ public class ContinueGameCount : MonoBehaviour
 
 	public void Show(float countTime)
 	{
+		isStart = false;
+		spBack.GetComponent<BoxCollider2D>().enabled = true;
 		NGUITools.SetActive(spBack.gameObject, true);
 		NGUITools.SetActive(lbCount.gameObject, true);
 		StartCoroutine(Process(countTime));

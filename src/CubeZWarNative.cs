@@ -189,20 +189,19 @@ public class CubeZWarNative : SingletonMonoBehaviour<CubeZWarNative>
         // prompt.
         if (isReviewFirst)
         {
-            iReviewCount++;
+            PlayerPrefs.SetInt(REVIEWCOUNT, ++iReviewCount);
             if (iReviewCount < 3) return;
             PlayerPrefs.SetInt(ISREVIEWFIRST, 1);
             isReviewFirst = false;
         }
         else
         {
-            iReviewCount++;
+            PlayerPrefs.SetInt(REVIEWCOUNT, ++iReviewCount);
             if (iReviewCount < 10) return;
         }
 
-        // The counter only lives in memory here; the value loaded from PlayerPrefs is never
-        // written back.
         iReviewCount = 0;
+        PlayerPrefs.SetInt(REVIEWCOUNT, iReviewCount);
 
         _plugin.Call("UseanAppReview", TableMgr.LocalizeString("7N6C"), TableMgr.LocalizeString("PKD6"), TableMgr.LocalizeString("nfuU"), TableMgr.LocalizeString("drdV"), TableMgr.LocalizeString("Lfa5"));
     }

@@ -153,6 +153,8 @@ public class IngameResult : MonoBehaviour
 
     public void ClickLobby()
     {
+		if (isClickLobby)
+			return;
 		isClickLobby = true;
         GameDataMgr.playerData.gold += gold;
 

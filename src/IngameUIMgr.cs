@@ -326,7 +326,7 @@ public class IngameUIMgr : LobbyMono
             bPaused = true;
 
             // Going to the background opens the pause menu, so play resumes paused.
-            if (playerCharacter.isDead == false && !IngameMgr.isResult && !playerAbility.isPause)
+            if (playerCharacter.isDead == false && !IngameMgr.isResult && (playerAbility == null || !playerAbility.isPause))
             {
                 ClickOptionShow();
             }

@@ -240,8 +240,7 @@ public class ItemShop : LobbyMono
 			characterItems.Add(shopBuyInfo.targetId, shopItem);
 			shopItem.name = shopBuyInfo.Id;
 		}
-		// Repositions list 0, not this list.
-		tfLists[0].GetComponent<UITable>().repositionNow = true;
+		tfLists[i].GetComponent<UITable>().repositionNow = true;
 	}
 
 	private void LoadItem_Pet(int i)

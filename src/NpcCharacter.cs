@@ -120,6 +120,7 @@ public abstract class NpcCharacter : Character
 
         // Tracks the largest drop weight to decide whether a no-drop entry is needed.
         int r = 0;
+        dropList.Clear();
         // Entries 1 to 9 of OtherValue are drop weights; a weight of 0 or less leaves that item
         // out.
         for (int i = 1; i <= 9; i++)

@@ -277,9 +277,9 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
         {
             List<string> casecodes = new List<string>();
 
-            for (int iter = 0; iter < caseAbilitys.Length; ++iter)
+            for (int iter = 0; iter < listShowCase.Count; ++iter)
             {
-                casecodes.Add(caseAbilitys[iter].id);
+                casecodes.Add(listShowCase[iter]);
             }
 
             GameDataMgr.ingameData.abilitySelectionList = casecodes;
@@ -334,7 +334,7 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
             else if ("item006" == itemInfo.Id)
                 id = "nTW";
             else if ("item007" == itemInfo.Id)
-                return;
+                continue;
 
             AbilityBind ability = dicAbility[id];
             ability.level = (int)itemInfo.value[0];
@@ -421,11 +421,11 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
 
     IEnumerator Show()
     {
+        yield return new WaitForSeconds(2.0f);
+
         // A panel that is already open is kept; a second level-up during it shows no new choices.
         if (isSelectShow)
             yield break;
-
-        yield return new WaitForSeconds(2.0f);
 
         isSelectShow = true;
 

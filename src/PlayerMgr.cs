@@ -12,6 +12,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 	public AlternativeCharacter alternativeCharacter { get; private set; }
 
 	GameObject goPet = null;
+	bool isChangeMinigun = false;
 
 
 	void Awake()
@@ -222,6 +223,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 	/// </summary>
 	IEnumerator ChangeMinigunProcess()
 	{
+		isChangeMinigun = true;
 		bool endInvincible = playerCharacter.isInvincible;
 		playerCharacter.isInvincible = true;
 
@@ -236,6 +238,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 		yield return new WaitForSeconds(0.8f);
 
 		ChangeMinigun();
+		isChangeMinigun = false;
 		playerCharacter.isInvincible = endInvincible;
 		targetPosition.target = alternativeCharacter.transform;
 
@@ -269,12 +272,12 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 	}
 
 	/// <summary>
-	/// Ignored when the heavy-armour form is already active, so repeated calls create only one
-	/// instance.
+	/// Ignored when the heavy-armour form is already active or on its way, so repeated calls create
+	/// only one instance.
 	/// </summary>
 	public void ChangeMinigun(bool isEffect)
 	{
-		if(alternativeCharacter == null)
+		if(alternativeCharacter == null && !isChangeMinigun)
 		{
 			if(isEffect)
 			{

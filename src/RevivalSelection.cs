@@ -82,7 +82,12 @@ public class RevivalSelection : LobbyMono
 
     void ADResult(bool isPayment)
     {
-        // Revives whatever isPayment is.
+        // Only a finished ad revives; otherwise the popup stays for another choice.
+        if (!isPayment)
+        {
+            isRevivalSelection = false;
+            return;
+        }
         SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter.Revival(2);
         Close(IngameUIMgr.Instance.popupMono);
     }

@@ -94,7 +94,8 @@ public class Sniper : Gun
 		if (Physics.Raycast(targetPos + mainTransform.forward * -50, mainTransform.forward, out hit, 100, ignoreLayer) ) 
 		{
 			NpcCharacter npcControl = hit.collider.GetComponent<NpcCharacter>(); 
-			npcControl.Hit(999, HitType.Normal, true, true);
+			if (npcControl != null)
+				npcControl.Hit(999, HitType.Normal, true, true);
 		}
 	}
 }

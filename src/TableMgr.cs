@@ -585,28 +585,28 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
 			switch (node[0])
 			{
 				case "critcal":
-					bowDamageInfo.criticalBow = new int[node.Length];
+					bowDamageInfo.criticalBow = new int[node.Length - 1];
 					for (int i = 1; i < node.Length; i++)
 					{
 						bowDamageInfo.criticalBow[i - 1] = Convert.ToInt32(node[i]);
 					}
 					break;
 				case "pierce":
-					bowDamageInfo.pierceBow = new int[node.Length];
+					bowDamageInfo.pierceBow = new int[node.Length - 1];
 					for (int i = 1; i < node.Length; i++)
 					{
 						bowDamageInfo.pierceBow[i - 1] = Convert.ToInt32(node[i]);
 					}
 					break;
 				case "multi":
-					bowDamageInfo.multishotBow = new int[node.Length];
+					bowDamageInfo.multishotBow = new int[node.Length - 1];
 					for (int i = 1; i < node.Length; i++)
 					{
 						bowDamageInfo.multishotBow[i - 1] = Convert.ToInt32(node[i]);
 					}
 					break;
 				case "bomber":
-					bowDamageInfo.bomberBow = new int[node.Length];
+					bowDamageInfo.bomberBow = new int[node.Length - 1];
 					for (int i = 1; i < node.Length; i++)
 					{
 						bowDamageInfo.bomberBow[i - 1] = Convert.ToInt32(node[i]);

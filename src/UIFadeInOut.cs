@@ -225,6 +225,7 @@ public class UIFadeInOut : MonoBehaviour
         }
 
         Instance.StartProcess("LogoFadeOut", false);
+        Instance.isBackgoundRun = true;
         Instance.groupController.FadeOut();
     }
     #endregion
@@ -241,6 +242,12 @@ public class UIFadeInOut : MonoBehaviour
     private void onFinish()
     {
         isBackgoundRun = false;
+
+        // A FadeIn without the logo runs no sequence, so the target is told here.
+        if (!isProcessRun && target != null && function != string.Empty)
+        {
+            target.SendMessage(function);
+        }
     }
     #endregion
 }

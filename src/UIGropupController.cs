@@ -55,7 +55,7 @@ public class UIGropupController : MonoBehaviour
             SetSelectableEnable(isEnable);
         }
 
-        isActive = canvasGroup.alpha <= 0.0f ? true : false;
+        isActive = canvasGroup.alpha <= 0.0f ? false : true;
         SetActive(isActive);
     }
 

@@ -81,10 +81,19 @@ public class UIInventorySlot : MonoBehaviour, IPointerUpHandler, IDragHandler, I
 
     public void OnPointerUp(PointerEventData data)
     {
-        if (targetObject == null || !isHandler)
+        if (!isHandler)
             return;
+        if (targetObject == null)
+        {
+            // With no receiver the release only ends the gesture, and the slot shows its item again.
+            if (draggingIcon != null)
+                draggingIcon.SetActive(false);
+            itemImage.enabled = !isEmpty;
+            isGiveupState = false;
+            return;
+        }
         // Releasing with the icon visible is a drop away from the slot and discards the item.
-        if (!draggingIcon.activeSelf)
+        if (draggingIcon == null || !draggingIcon.activeSelf)
         {
             if (!isGiveupState)
             {
@@ -146,8 +155,8 @@ public class UIInventorySlot : MonoBehaviour, IPointerUpHandler, IDragHandler, I
     /// <param name="slot">복사할 원본</param>
     public void CopySlot(UIInventorySlot slot)
     {
-        // isEmpty is not copied and keeps this slot's previous value.
         itemId = slot.itemId;
+        isEmpty = slot.isEmpty;
         itemImage.enabled = slot.itemImage.enabled;
         bulletState.enabled = slot.bulletState.enabled;
         itemImage.sprite = slot.itemImage.sprite;

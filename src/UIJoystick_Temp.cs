@@ -61,6 +61,7 @@ public class UIJoystick_Temp : MonoBehaviour, IPointerUpHandler, IPointerDownHan
 			return _position;
 		}
 		set {
+            _position = value;
             StickAxes(value);
         }
     }

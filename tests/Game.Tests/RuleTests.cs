@@ -241,6 +241,56 @@ public class RuleTests : GameTest
 		NoErrors();
 	}
 
+	// A second level-up before the panel opens adds no second draw: the panel holds three choices and a slot raises what it shows.
+	[Fact]
+	public void AbilityOffers_TwoLevelUpsBeforeThePanelOpenShowOneDraw()
+	{
+		StartRun().isInvincible = true;
+		PlayerAbilityMgr mgr = PlayerAbilityMgr.Instance;
+		PlayerAbilityMgr.SelectionAbility(false);
+		Do("wait 1");
+		PlayerAbilityMgr.SelectionAbility(false);
+		Do("wait 4.5");
+		Assert.Equal(mgr.caseAbilitys.Select(c => c.id), Field<List<string>>(mgr, "listShowCase"));
+		int code = TableMgr.GetAbilityInfo(mgr.caseAbilitys[1].id).code, level = mgr.GetLevel(code);
+		Do("press AbilityCase2", "wait 2");
+		Assert.Equal(level + 1, mgr.GetLevel(code));
+		NoErrors();
+	}
+
+	// With two abilities left the panel shows two slots; leaving the app saves those two choices only.
+	[Fact]
+	public void AbilityOffers_AShortPanelIsSavedWithItsShownChoices()
+	{
+		StartRun().isInvincible = true;
+		PlayerAbilityMgr mgr = PlayerAbilityMgr.Instance;
+		Dictionary<string, int> pool = Field<Dictionary<string, int>>(mgr, "abilityRandomList");
+		foreach (string id in pool.Keys.Skip(2).ToArray()) pool.Remove(id);
+		PlayerAbilityMgr.SelectionAbility(false);
+		Do("wait 4.5", "pause");
+		Assert.Equal(pool.Keys.OrderBy(k => k), GameDataMgr.ingameData.abilitySelectionList.OrderBy(k => k));
+		NoErrors();
+	}
+
+	// An explosive arrow hurts the enemies around it by the bomber table, whether it strikes one or lands beside one.
+	[Fact]
+	public void Bow_ExplosiveArrowHurtsByTheBomberTableOnATargetOrTheGround()
+	{
+		Bow bow = (Bow)Gun(StartRun("W007"));
+		bow.criProbability = 0;
+		Do("wait 2");
+		NpcCharacter n = UnityEngine.Object.FindObjectOfType<NpcCharacter>();
+		SingleHitCollider arrow = new GameObject("Arrow").AddComponent<SingleHitCollider>();
+		arrow.transform.position = n.transform.position;
+		int health = n.Health;
+		bow.OnHitExplosion(arrow, n, 0);
+		Assert.InRange(health - n.Health, 42, 50);
+		health = n.Health;
+		bow.OnNoneTargetHit(arrow);
+		Assert.InRange(health - n.Health, 42, 50);
+		NoErrors();
+	}
+
 	// Wave 1 is 8 zombies, at most 4 alive; killing the 8th starts wave 2 (level 1 zombies and boomers).
 	[Fact]
 	public void Waves_CapAliveEnemiesAndAdvanceAtTheKillCount()

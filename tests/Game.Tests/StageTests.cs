@@ -57,7 +57,7 @@ public class StageTests : GameTest
 	public void G1_RunStartsWithTheEquipmentAndShowsTheHud()
 	{
 		GameDataMgr.playerData.equipCharacterSkin = "Ranger";
-		GameDataMgr.playerData.selectItem.AddRange(new[] { "item001", "item002" });
+		GameDataMgr.playerData.selectItem.AddRange(new[] { "item007", "item001", "item002" });
 		p = StartRun("W002", "Dog", "OVP");
 		IngameUIMgr hud = Find<IngameUIMgr>();
 		Assert.NotNull(p.transform.Find("Ranger(Clone)"));
@@ -197,8 +197,10 @@ public class StageTests : GameTest
 	public void G6_HeavyArmourSkillTurnsThePlayerIntoAMinigunnerForTenSeconds()
 	{
 		p = StartRun(skill: "nOC");
-		Do("wait 2", "press SkillButton", "wait 1");
-		Assert.NotNull(Find<PlayerMgr>().alternativeCharacter);
+		Do("wait 2", "press SkillButton");
+		Find<PlayerMgr>().ChangeMinigun(true);
+		Do("wait 1");
+		Assert.Single(Object.FindObjectsOfType<AlternativeCharacter>());
 		NpcCharacter e = Alive()[0];
 		e.transform.position = new Vector3(0, 0, 4);
 		Do("stick aim 0 1", "wait 1", "release aim");
@@ -290,7 +292,7 @@ public class StageTests : GameTest
 		Do("press ResultAD", "wait 1");
 		gold = (int)((gold + 100) * 1.1f);
 		Assert.Equal("+" + gold, Label("IngameResult/lbGold"));
-		Do("press ResultLobby", "wait 4");
+		Do("press ResultLobby", "call IngameResult.ClickLobby", "wait 4");
 		Assert.Equal((1000 + gold).ToString(), Label("GoldLabel/Text"));
 		Do("press RankingButton", "wait 1");
 		Assert.Equal("20", Label("01/lbScore"));
