@@ -22,7 +22,7 @@ public class LobbyTests : GameTest
 		{ score = score, wave = wave, kills = kills, skin = "Soldier", weapon = "W001", pet = "", skill = "", items = new[] { "", "", "" } };
 
 	[Fact]
-	public void L1_LobbyOpensWithTheSavedProfile()
+	public void LobbyOpensWithTheSavedProfile()
 	{
 		Assert.Equal(new[] { "1000", "0" }, new[] { Gold, Crystal });
 		Assert.True(Find<UICamera>().enabled);
@@ -38,7 +38,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L2_TabsSwitchTheShopLists()
+	public void TabsSwitchTheShopLists()
 	{
 		string[] tabs = { "Character", "Pet", "Item", "Skill", "Gun" };
 		Do("press ShopButton", "wait 1");
@@ -51,7 +51,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L2_CharacterBoughtWithGoldIsKeptAndOwnedOnesEquip()
+	public void CharacterBoughtWithGoldIsKeptAndOwnedOnesEquip()
 	{
 		OpenShop("Character");
 		Do("press shop202", "press BuyButton");
@@ -70,7 +70,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L2_PetBoughtWithCrystals()
+	public void PetBoughtWithCrystals()
 	{
 		GameDataMgr.playerData.crystal = 40;
 		OpenShop("Pet");
@@ -82,7 +82,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L2_TooLittleMoneyLeadsToTheCashShopOnTheSecondAccept()
+	public void TooLittleMoneyLeadsToTheCashShopOnTheSecondAccept()
 	{
 		OpenShop("Character");
 		Do("press shop203", "press BuyButton", "press PopupYes", "press PopupYes");
@@ -94,7 +94,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L3_AFourthItemDropsTheOldestAndCancelRefunds()
+	public void AFourthItemDropsTheOldestAndCancelRefunds()
 	{
 		OpenShop("Item");
 		foreach (string id in new[] { "401", "402", "403", "405" })
@@ -109,7 +109,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L3_OneSkillIsKeptAndCancelRefunds()
+	public void OneSkillIsKeptAndCancelRefunds()
 	{
 		OpenShop("Skill");
 		Do("press shop501", "press BuyButton", "press shop502", "press BuyButton", "wait 2");
@@ -122,7 +122,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L4_GoldPackIsPaidWithCrystals()
+	public void GoldPackIsPaidWithCrystals()
 	{
 		GameDataMgr.playerData.crystal = 12;
 		Do("press GoldButton", "press CashItem(Clone)", "press PopupYes");
@@ -133,7 +133,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L4_CrystalPackIsAnsweredUnpaid()
+	public void CrystalPackIsAnsweredUnpaid()
 	{
 		Do("press CrystalButton", "press CashItem(Clone)", "wait 1");
 		Assert.Equal("Purchase failed.", Label("lbContent"));
@@ -143,7 +143,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L5_GachaPaysThePriceForACharacter()
+	public void GachaPaysThePriceForACharacter()
 	{
 		Restart(2); // draws a skin not owned yet
 		Do("press GachaButton", "press GachaOpen", "wait 2");
@@ -154,7 +154,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L6_CompensationBoxGivesItsGold()
+	public void CompensationBoxGivesItsGold()
 	{
 		GameDataMgr.SaveData();
 		Restart();
@@ -170,7 +170,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L7_OptionTogglesAreKept()
+	public void OptionTogglesAreKept()
 	{
 		Do("press OptionButton", "press ShadowButton", "press SoundButton", "press MusicButton", "press OptionClose");
 		Restart();
@@ -182,7 +182,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L7_EachOfTheSixteenLanguagesRelabelsTheOptions()
+	public void EachOfTheSixteenLanguagesRelabelsTheOptions()
 	{
 		string[] labels = { "lbLanguageBt", "lbShadowEffect", "lbEffectSound", "lbEffectBackground", "lbLanguage", "lbRestoration", "lbSave", "lbLoad" };
 		HashSet<string> seen = new HashSet<string>();
@@ -197,7 +197,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L8_ACouponGivesTwentyCrystalsOnce()
+	public void ACouponGivesTwentyCrystalsOnce()
 	{
 		Do("call LobbyMain.ClickCouponPopup", "type inputCoupon WELCOME", "press CouponSubmit", "wait 1");
 		Assert.Equal("20", Crystal);
@@ -209,7 +209,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L9_SignOutAndInAndRestoreFindsNothing()
+	public void SignOutAndInAndRestoreFindsNothing()
 	{
 		Do("press OptionButton", "press SignInOut");
 		Assert.Equal("Sign In", Label("lbSignInOut"));
@@ -221,7 +221,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L9_CloudLoadBringsBackTheCloudSave()
+	public void CloudLoadBringsBackTheCloudSave()
 	{
 		Do("press OptionButton", "press CloudSave");
 		Assert.Equal("Save complete", Label("lbContent"));
@@ -235,7 +235,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L10_RankingListsTheSavedRuns()
+	public void RankingListsTheSavedRuns()
 	{
 		GameDataMgr.rankingDatas.AddRange(new[] { Ranked(50, 3, 5), Ranked(10, 1, 1) });
 		GameDataMgr.SaveData();
@@ -247,7 +247,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L11_BackKeyClosesPopupsThenTogglesTheQuitPrompt()
+	public void BackKeyClosesPopupsThenTogglesTheQuitPrompt()
 	{
 		Do("press OptionButton", "press LanguageSelect", "key Escape");
 		Assert.True(Active("Option") && !Active("LanguagePopup"));
@@ -261,7 +261,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L12_RewardedAdGivesCrystals()
+	public void RewardedAdGivesCrystals()
 	{
 		// The base's seed 1 shows the ad button.
 		Do("press AdButton", "wait 1");
@@ -273,7 +273,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L13_ContinueResumesThePausedRun()
+	public void ContinueResumesThePausedRun()
 	{
 		LeaveARunPaused();
 		Assert.Equal("Continue your last game?", Label("lbContent"));
@@ -287,7 +287,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L13_DeclinedRunIsDiscarded()
+	public void DeclinedRunIsDiscarded()
 	{
 		LeaveARunPaused();
 		Do("press PopupNo");
@@ -297,7 +297,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void L14_StartFadesThenLoadsAStage()
+	public void StartFadesThenLoadsAStage()
 	{
 		Do("press StartButton");
 		Assert.Equal(0, Engine.loadedLevel);

@@ -389,7 +389,7 @@ public class RuleTests : GameTest
 		NoErrors();
 	}
 
-	// The billing stand-in answers paid only when a test sets it (the unpaid answer is L4's).
+	// The billing stand-in answers paid only when a test sets it (CrystalPackIsAnsweredUnpaid takes the unpaid answer).
 	[Fact]
 	public void CashShop_APaidCrystalPurchaseAddsCrystalsAndIsSaved()
 	{
@@ -411,7 +411,7 @@ public class RuleTests : GameTest
 	}
 
 	// A gold pack (10 crystals) with no crystals and the W002 gun (500 gold) with 100 gold: nothing is charged or given,
-	// and the second accept of the warning opens the cash shop of the missing money (L2 takes the item shop's crystal case).
+	// and the second accept of the warning opens the cash shop of the missing money (TooLittleMoneyLeadsToTheCashShopOnTheSecondAccept takes the item shop's crystal case).
 	[Theory]
 	[InlineData(1000, "CrystalList", "press GoldButton", "press CashItem(Clone)")]
 	[InlineData(100, "GoldList", "press ShopButton", "wait 0.5", "press shop102", "press BuyButton")]

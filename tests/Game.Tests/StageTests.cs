@@ -54,7 +54,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G1_RunStartsWithTheEquipmentAndShowsTheHud()
+	public void RunStartsWithTheEquipmentAndShowsTheHud()
 	{
 		GameDataMgr.playerData.equipCharacterSkin = "Ranger";
 		GameDataMgr.playerData.selectItem.AddRange(new[] { "item007", "item001", "item002" });
@@ -75,7 +75,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G2_SticksMoveAndAimThePlayerTheCameraFollowsAndAimingFires()
+	public void SticksMoveAndAimThePlayerTheCameraFollowsAndAimingFires()
 	{
 		p = StartRun();
 		Transform cam = Camera.main.transform;
@@ -88,7 +88,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G3_EveryWeaponDamagesTheEnemyInFront()
+	public void EveryWeaponDamagesTheEnemyInFront()
 	{
 		for (int w = 1; w <= 9; w++)
 		{
@@ -108,7 +108,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G3_OverheatStopsFiringUntilTheWeaponCools()
+	public void OverheatStopsFiringUntilTheWeaponCools()
 	{
 		p = StartRun();
 		Do("stick aim 0 1", "wait 4.5");
@@ -122,7 +122,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G4_ZombiesChaseAndBiteThenDieForExpScoreAndDropsAndTheWaveAdvances()
+	public void ZombiesChaseAndBiteThenDieForExpScoreAndDropsAndTheWaveAdvances()
 	{
 		p = StartRun();
 		Do("wait 2");
@@ -142,7 +142,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G4_ShieldBlocksShotsChargeKnocksBackAndBoomerLeavesASlowZone()
+	public void ShieldBlocksShotsChargeKnocksBackAndBoomerLeavesASlowZone()
 	{
 		p = StartRun();
 		Run.enemyInfo.waveCount = 5;
@@ -163,7 +163,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G5_LevelUpOffersThreeAbilitiesAndRaisesThePickedOne()
+	public void LevelUpOffersThreeAbilitiesAndRaisesThePickedOne()
 	{
 		p = StartRun();
 		PlayerAbilityMgr ab = Find<PlayerAbilityMgr>();
@@ -179,7 +179,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G6_HelicopterFiresAtNearbyEnemiesAndTheSkillButtonCoolsDown()
+	public void HelicopterFiresAtNearbyEnemiesAndTheSkillButtonCoolsDown()
 	{
 		p = StartRun(skill: "OVP");
 		UISkillButton button = Find<IngameUIMgr>().skillButton;
@@ -194,7 +194,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G6_HeavyArmourSkillTurnsThePlayerIntoAMinigunnerForTenSeconds()
+	public void HeavyArmourSkillTurnsThePlayerIntoAMinigunnerForTenSeconds()
 	{
 		p = StartRun(skill: "nOC");
 		Do("wait 2", "press SkillButton");
@@ -212,7 +212,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G7_PetBitesTheNearestEnemyAndFollowsThePlayer()
+	public void PetBitesTheNearestEnemyAndFollowsThePlayer()
 	{
 		p = StartRun(pet: "Dog");
 		Transform pet = Find<PlayerMgr>().pet.transform;
@@ -228,7 +228,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G8_WalkingOntoADropAppliesIt()
+	public void WalkingOntoADropAppliesIt()
 	{
 		p = StartRun();
 		for (int i = 0; i < 20 && Find<DropItem>() == null; i++) Kill(Run.enemyInfo.enemyCount + 1);
@@ -243,7 +243,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G9_BackKeyOrAppPauseOpensThePauseMenuWithTogglesContinueAndExit()
+	public void BackKeyOrAppPauseOpensThePauseMenuWithTogglesContinueAndExit()
 	{
 		p = StartRun();
 		Do("wait 2", "key Escape");
@@ -260,7 +260,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G10_DeathOffersRevivalForGoldOrCrystalOrAnAdOrSkipsToTheResults()
+	public void DeathOffersRevivalForGoldOrCrystalOrAnAdOrSkipsToTheResults()
 	{
 		p = StartRun();
 		Do("wait 2");
@@ -281,7 +281,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G11_ResultsShowTheRunAndCreditTheGoldBackInTheLobby()
+	public void ResultsShowTheRunAndCreditTheGoldBackInTheLobby()
 	{
 		p = StartRun();
 		Kill(2);
@@ -300,7 +300,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G12_LeavingTheAppMidRunSavesItAndContinueRestoresIt()
+	public void LeavingTheAppMidRunSavesItAndContinueRestoresIt()
 	{
 		p = StartRun(pet: "Dog");
 		Kill(4);
