@@ -81,7 +81,7 @@ public class IngameUIMgr : LobbyMono
 		playerCharacter   = SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter;
        
 		// Set directly so the bar doesn't ease in from its starting value.
-		healthGauge.value = (float)playerCharacter.Health / (float)playerCharacter.MaxHealth;
+		healthGauge.value = (float)playerCharacter.Health / playerCharacter.MaxHealth;
 
 		// exp setting.
 		if (playerAbility != null) {
@@ -147,7 +147,7 @@ public class IngameUIMgr : LobbyMono
 		if (playerCharacter != null) {
 			Health.text = CustomMathf.StringFormat ("{0} / {1}", playerCharacter.Health, playerCharacter.MaxHealth);
 
-			healthGauge.value = Mathf.SmoothDamp(healthGauge.value, (float)playerCharacter.Health / (float)playerCharacter.MaxHealth, ref healthVelocity, 0.3f); 
+			healthGauge.value = Mathf.SmoothDamp(healthGauge.value, (float)playerCharacter.Health / playerCharacter.MaxHealth, ref healthVelocity, 0.3f); 
 
 			// isOverHeatCoroutin keeps a single blink running at a time. The gauge value and
 			// colour are taken once here and then held until attacking is possible again.
@@ -254,7 +254,7 @@ public class IngameUIMgr : LobbyMono
 		UIWidget widget = Instance.healthGauge.GetComponent<UIWidget> ();
 		// The width grows with max health. With a base width of 200, 150 health gives 200 * 150 /
 		// 100 = 300.
-		widget.width = (int)((float)Instance.defaulthealthWidth * (((float)val) / Instance.defaultHealth));
+		widget.width = (int)(Instance.defaulthealthWidth * (((float)val) / Instance.defaultHealth));
 
 		// display max health
 		Instance.healthGauge.value = 1.0f;

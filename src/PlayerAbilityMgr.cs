@@ -43,7 +43,7 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
     {
         // Fraction of the current level's requirement; for example 150 of 200 gives 0.75. Update
         // levels up once this reaches 1.
-        get { return (float)currecntExp / (float)nextLevelExp; }
+        get { return (float)currecntExp / nextLevelExp; }
     }
 
     private int nextLevelExp

@@ -142,7 +142,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 			}
 
 			GoogleAnalyticsV3.getInstance().LogEvent("이어하기", "정보", "플레이 타임", (long)GameDataMgr.ingameData.playerInfo.playTime);
-			GoogleAnalyticsV3.getInstance().LogEvent("이어하기", "정보", "웨이브", (long)GameDataMgr.ingameData.enemyInfo.waveCount);
+			GoogleAnalyticsV3.getInstance().LogEvent("이어하기", "정보", "웨이브", GameDataMgr.ingameData.enemyInfo.waveCount);
 		}
 	}
 

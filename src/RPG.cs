@@ -45,10 +45,10 @@ public class RPG : Gun
 		// 화염 이펙트
 		if( objFrontBlast == null || objBackBlast == null )
 		{
-			objFrontBlast = Instantiate( prefabFrontBlast ) as GameObject;
+			objFrontBlast = Instantiate( prefabFrontBlast );
 			paFrontBlast = objFrontBlast.GetComponentsInChildren<ParticleSystem>();
 
-			objBackBlast = Instantiate( prefabBackBlast ) as GameObject;
+			objBackBlast = Instantiate( prefabBackBlast );
 			paBackBlast = objBackBlast.GetComponentsInChildren<ParticleSystem>();
 		}
 

@@ -47,7 +47,7 @@ public class Railgun : Gun
 		int enemyDamage = damage;
 		bool isCri = GetDamage( ref enemyDamage );
 
-		target.Hit((int)enemyDamage, HitType.Normal, isCri, true );
+		target.Hit(enemyDamage, HitType.Normal, isCri, true );
 		Instantiate( goExplosionEffect, target.transform.position, Quaternion.identity );
 	}
 }

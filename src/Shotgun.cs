@@ -30,7 +30,7 @@ public class Shotgun : Gun
 
 			if( hitInfo.target != null )
 			{
-				hitInfo.target.Hit((int)hitInfo.damage, 
+				hitInfo.target.Hit(hitInfo.damage, 
 				                   HitType.Normal, 
 				                   hitInfo.isCritical,
 				                   true );
