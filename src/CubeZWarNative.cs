@@ -292,7 +292,7 @@ public class CubeZWarNative : SingletonMonoBehaviour<CubeZWarNative>
 
     void UseanAppReviewResult(string strResult)
     {
-        int iState = 0;
+        int iState;
         // int.Parse throws on non-numeric input, and reviewState is then left unchanged.
         switch (int.Parse(strResult))
         {

@@ -61,7 +61,7 @@ public class Indemnification : LobbyMono {
 		// The span is simply GetIndemnificationTiem minutes. Hours drops whole days, so 1500
 		// minutes shows as 1h 0m, not 25h.
 		TimeSpan elapsedSpan = new TimeSpan(currentTime.AddMinutes( GameDataMgr.GetIndemnificationTiem ).Ticks - currentTime.Ticks);
-		string t1 = string.Empty, t2 = string.Empty;
+		string t1 = string.Empty, t2;
 		if (elapsedSpan.Hours != 0) {
 			t1 = string.Format( "{0}{1} ", elapsedSpan.Hours , TableMgr.LocalizeString("h07b"));
 		}

@@ -56,11 +56,9 @@ public class JoystickController : MonoBehaviour {
         if (playerController == null) return;
 
         // 공격 방향. 캐릭터가 공격하는 방향
-        Vector3 direction = Vector3.zero;
+        Vector3 direction = new Vector3(directionJoystick.Position.x, 0, directionJoystick.Position.y);
         // 이동 방향. 캐릭터가 이동하는 방향
-        Vector3 movement = Vector3.zero;
-        movement = new Vector3(moveJoystick.Position.x, 0, moveJoystick.Position.y);
-        direction = new Vector3(directionJoystick.Position.x, 0, directionJoystick.Position.y);
+        Vector3 movement = new Vector3(moveJoystick.Position.x, 0, moveJoystick.Position.y);
         // Any deflection of the aim stick counts as an attack request.
         isAttack = direction != Vector3.zero;
 

@@ -491,22 +491,21 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
 					int nextKillCount = 0;
 					for (int i = 0; i < totalEnemyArray.Length; i++)
 					{
-						string temp = string.Empty;
 						string[] datas = CustomMathf.SplitCsvLine<string>(totalEnemyArray[i], true);
 
 						StageInfo.EnemyInfo enemyInfo = new StageInfo.EnemyInfo();
-						enemyInfo.enemyId = datas[0];
+						enemyInfo.enemyId = datas[(int)StageWaveColum.EnemyID];
 
-						temp = datas[1];
+						string temp = datas[(int)StageWaveColum.Level];
 						enemyInfo.level = Convert.ToInt32(temp != string.Empty ? temp : "0");
 
-						temp = datas[2];
+						temp = datas[(int)StageWaveColum.TotalCount];
 						enemyInfo.totalCount = Convert.ToInt32(temp != string.Empty ? temp : "0");
 
-						temp = datas[3];
+						temp = datas[(int)StageWaveColum.MaxCount];
 						enemyInfo.maxCount = Convert.ToInt32(temp != string.Empty ? temp : "0");
 
-						enemyInfo.tag = datas[4];
+						enemyInfo.tag = datas[(int)StageWaveColum.Tag];
 
 						waveInfo.enemyInfos.Add(enemyInfo);
 

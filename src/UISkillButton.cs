@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Skill button that greys out and counts down while its cooldown runs.
@@ -15,7 +14,6 @@ public class UISkillButton : MonoBehaviour
 
     private float startTime;
     private bool timerTrigger;
-    private static Dictionary<string, int> ma;
     #endregion
 
     #region Unity
@@ -45,14 +43,14 @@ public class UISkillButton : MonoBehaviour
         {
             case "OVP":
                 icon.spriteName = "UI_SKILL_13";
-                EventDelegate p1 = new EventDelegate(IngameUIMgr.Instance, "ClickSkill1");
-                EventDelegate.Set(button.onClick, p1);
+                EventDelegate clickSkill1 = new EventDelegate(IngameUIMgr.Instance, "ClickSkill1");
+                EventDelegate.Set(button.onClick, clickSkill1);
                 break;
 
             case "nOC":
                 icon.spriteName = "UI_SKILL_14";
-                EventDelegate p2 = new EventDelegate(IngameUIMgr.Instance, "ClickSkill2");
-                EventDelegate.Set(button.onClick, p2);
+                EventDelegate clickSkill2 = new EventDelegate(IngameUIMgr.Instance, "ClickSkill2");
+                EventDelegate.Set(button.onClick, clickSkill2);
                 break;
         }
 
