@@ -28,7 +28,7 @@ public class LanguagePopup : LobbyMono
 
 	public override void Close(System.Collections.Generic.Stack<LobbyMono> popupMono)
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		popupMono.Pop();
 	}
 
@@ -41,12 +41,12 @@ public class LanguagePopup : LobbyMono
 		LanguageButton languageButton = CustomMathf.Instantiate<LanguageButton>(this.languageButton, tfList);
 		languageButton.lbLanguage.text = name;
 		languageButton.languageCode = code;
-		EventDelegate @event = new EventDelegate(targetMono, callbackFuntion);
+		EventDelegate eventDelegate = new EventDelegate(targetMono, callbackFuntion);
 		EventDelegate.Parameter parameter = new EventDelegate.Parameter();
 		parameter.obj = languageButton;
 		parameter.expectedType = typeof(LanguageButton);
-		@event.parameters[0] = parameter;
-		EventDelegate.Add(languageButton.button.onClick, @event);
+		eventDelegate.parameters[0] = parameter;
+		EventDelegate.Add(languageButton.button.onClick, eventDelegate);
 		languageButton.toggle.value = isCheck;
 	}
 

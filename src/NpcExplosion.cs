@@ -28,13 +28,13 @@ public class NpcExplosion : NpcCharacter
             DeadCallback(this);
         EnemyMgr.EnemyDead(this);
 
-        EffectBoomerExplosion gment = CustomMathf.Instantiate<EffectBoomerExplosion>(fragment);
+        EffectBoomerExplosion explosion = CustomMathf.Instantiate<EffectBoomerExplosion>(fragment);
         // Only X and Z are taken from the enemy; the fragment keeps its prefab height.
-        Vector3 pos = gment.transform.position;
+        Vector3 pos = explosion.transform.position;
         pos.x = transform.position.x;
         pos.z = transform.position.z;
-        gment.transform.position = pos;
-        gment.SetEffect(1);
+        explosion.transform.position = pos;
+        explosion.SetEffect(1);
     }
     protected override void AttackStart()
     {

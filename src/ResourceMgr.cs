@@ -101,9 +101,9 @@ public class ResourceMgr : ScriptableObject
 			return;
 		}
 
-		GameObject[] controllers = Resources.LoadAll<GameObject>("Model/Character/Skin/Player");
+		GameObject[] skins = Resources.LoadAll<GameObject>("Model/Character/Skin/Player");
 
-		foreach (GameObject info in controllers)
+		foreach (GameObject info in skins)
 		{
 			characterSkins.Add(info.name, info);
 		}
@@ -116,9 +116,9 @@ public class ResourceMgr : ScriptableObject
 			return;
 		}
 
-		GameObject[] controllers = Resources.LoadAll<GameObject>("Model/Weapon");
+		GameObject[] weaponList = Resources.LoadAll<GameObject>("Model/Weapon");
 
-		foreach (GameObject info in controllers)
+		foreach (GameObject info in weaponList)
 		{
 			weapons.Add(info.name, info);
 		}
@@ -131,9 +131,9 @@ public class ResourceMgr : ScriptableObject
 			return;
 		}
 
-		GameObject[] controllers = Resources.LoadAll<GameObject>("Model/Pet");
+		GameObject[] petList = Resources.LoadAll<GameObject>("Model/Pet");
 
-		foreach (GameObject info in controllers)
+		foreach (GameObject info in petList)
 		{
 			pets.Add(info.name, info);
 		}
@@ -233,9 +233,9 @@ public class ResourceMgr : ScriptableObject
 			return;
 		}
 
-		GameObject[] effectssss = Resources.LoadAll<GameObject>("Effect");
+		GameObject[] effectList = Resources.LoadAll<GameObject>("Effect");
 
-		foreach(GameObject info in effectssss)
+		foreach(GameObject info in effectList)
 		{
 			effects.Add(info.name, info);
 		}
@@ -310,9 +310,9 @@ public class ResourceMgr : ScriptableObject
 		}
 		else
 		{
-			GameObject[] text = Resources.LoadAll<GameObject>("Model/Skill/Ingame");
+			GameObject[] skillList = Resources.LoadAll<GameObject>("Model/Skill/Ingame");
 
-			foreach(GameObject info in text)
+			foreach(GameObject info in skillList)
 			{
 				if(!Instance.playerSkills.ContainsKey(info.name))
 				{ 
@@ -322,9 +322,9 @@ public class ResourceMgr : ScriptableObject
 		}
 	}
 
-	public static void UnloadAsset(Object obj)
+	public static void UnloadAsset(Object asset)
 	{
-		Resources.UnloadAsset(obj);
+		Resources.UnloadAsset(asset);
 	}
 
 	public static void UnloadAsset()

@@ -36,8 +36,8 @@ public class UIFadeInOut : MonoBehaviour
                 _instance = FindObjectOfType<UIFadeInOut>();
                 if (_instance == null)
                 {
-                    GameObject a = Instantiate(Resources.Load<GameObject>("FadeInOut")) as GameObject;
-                    _instance = a.GetComponent<UIFadeInOut>();
+                    GameObject go = Instantiate(Resources.Load<GameObject>("FadeInOut"));
+                    _instance = go.GetComponent<UIFadeInOut>();
                 }
             }
             return _instance;

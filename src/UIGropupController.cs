@@ -39,12 +39,12 @@ public class UIGropupController : MonoBehaviour
         Transform t = this.transform;
 
         // Only direct children are collected. Deeper objects follow their parent's active state.
-        List<GameObject> childTransform = new List<GameObject>();
+        List<GameObject> childObjects = new List<GameObject>();
         for (int i = 0; i < t.childCount; i++)
         {
-            childTransform.Add(t.GetChild(i).gameObject);
+            childObjects.Add(t.GetChild(i).gameObject);
         }
-        this.childs = childTransform.ToArray();
+        this.childs = childObjects.ToArray();
 
         selectables = GetComponentsInChildren<UnityEngine.UI.Selectable>();
 

@@ -95,9 +95,9 @@ public class UIJoystick : MonoBehaviour {
 				standardPos								= stickSprite.cachedTransform.position;
 			}
 
-			float a = 0.2f;
-			stickSprite.alpha 		= a;
-			standardSprite.alpha 	= a;
+			float alpha = 0.2f;
+			stickSprite.alpha 		= alpha;
+			standardSprite.alpha 	= alpha;
 			
 			UpdateAxes();
 		}
@@ -109,9 +109,9 @@ public class UIJoystick : MonoBehaviour {
 			stickSprite.cachedTransform.position	= resetPosition;
 			standardSprite.cachedTransform.position	= resetPosition;
 			
-			float a = 1.0f;
-			stickSprite.alpha				= a;
-			standardSprite.alpha			= a;
+			float alpha = 1.0f;
+			stickSprite.alpha				= alpha;
+			standardSprite.alpha			= alpha;
 		}
 	}
 
@@ -121,8 +121,8 @@ public class UIJoystick : MonoBehaviour {
 		Vector2 delta 	= touchPos - (Vector2)standardPos;
 		// For example, with radius 80 and a touch 160 to the right, the offset is clamped to 80
 		// and Position is (1, 0).
-		Vector2 delta2	= Vector2.ClampMagnitude (delta, targetStickRadius);
-		_position 		= new Vector2(delta2.x / targetStickRadius, delta2.y / targetStickRadius);
+		Vector2 clampedDelta	= Vector2.ClampMagnitude (delta, targetStickRadius);
+		_position 		= new Vector2(clampedDelta.x / targetStickRadius, clampedDelta.y / targetStickRadius);
 		StickAxes(_position);
 	}
 
@@ -140,8 +140,8 @@ public class UIJoystick : MonoBehaviour {
 		if (stickType != StickType.Drag)
 		{
 			// The angle is measured from +Y: (0, 1) gives 0° and (1, 0) gives -90°.
-			float value                          = Mathf.Atan2(-pos.x, pos.y) * Mathf.Rad2Deg;
-			stickSprite.cachedTransform.localRotation = Quaternion.AngleAxis(value, Vector3.forward);
+			float angle                          = Mathf.Atan2(-pos.x, pos.y) * Mathf.Rad2Deg;
+			stickSprite.cachedTransform.localRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 		}
 	}
 }
