@@ -18,14 +18,14 @@ public class DropItem : Item
         if (character != null)
         {
             character.ItemAcquisition(itemInfo);
-            UnityEngine.Object.Destroy(gameObject);
+            Destroy(gameObject);
         }
     }
 
     IEnumerator TimeProcess()
     {
         yield return new WaitForSeconds(deleteTime);
-        UnityEngine.Object.Destroy(gameObject);
+        Destroy(gameObject);
     }
 
     /// <summary>

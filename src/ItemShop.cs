@@ -112,7 +112,7 @@ public class ItemShop : LobbyMono
 	{
 		SingletonMonoBehaviour<TableMgr>.Instance.LoadTable();
 		objectRotationOffset = Quaternion.identity;
-		myTransform = base.transform;
+		myTransform = transform;
 		listColliders.Add(dragCamera.GetComponent<BoxCollider2D>());
 		draggableCamera = tfDragCamera.GetComponent<UIDraggableCamera>();
 		ResourceMgr.LoadLobbyData();
@@ -188,21 +188,21 @@ public class ItemShop : LobbyMono
 	{
 		item.gameObject.AddComponent<UIDragCamera>().draggableCamera = draggableCamera;
 		listColliders.Add(item.GetComponent<BoxCollider2D>());
-		EventDelegate @event = new EventDelegate(this, callbackFuntion);
+		EventDelegate eventDelegate = new EventDelegate(this, callbackFuntion);
 		EventDelegate.Parameter parameter = new EventDelegate.Parameter();
 		parameter.obj = item;
 		parameter.expectedType = typeof(ShopItem);
-		@event.parameters[0] = parameter;
-		EventDelegate.Add(item.button.onClick, @event);
+		eventDelegate.parameters[0] = parameter;
+		EventDelegate.Add(item.button.onClick, eventDelegate);
 	}
 
 	private void LoadItem_Weapon(int i)
 	{
-		int num = 0;
+		int index = 0;
 		string[] shopBuyInfos = TableMgr.GetShopBuyInfos(BuyType.Weapon);
-		foreach (string text in shopBuyInfos)
+		foreach (string key in shopBuyInfos)
 		{
-			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Weapon, text);
+			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Weapon, key);
 			WeaponInfo weaponInfo = TableMgr.GetWeaponInfo(shopBuyInfo.targetId);
 			ShopItem shopItem = CustomMathf.Instantiate<ShopItem>(baseItem, tfLists[i]);
 			bool check = false;
@@ -212,7 +212,7 @@ public class ItemShop : LobbyMono
 				check = true;
 			}
 			shopItem.SetShopID(shopBuyInfo.Id);
-			shopItem.SetWeapon(this, num++, weaponInfo.modelName, weaponInfo.Id, !GameDataMgr.playerData.possessWeapon.Contains(weaponInfo.Id), check);
+			shopItem.SetWeapon(this, index++, weaponInfo.modelName, weaponInfo.Id, !GameDataMgr.playerData.possessWeapon.Contains(weaponInfo.Id), check);
 			SetCallback(shopItem, "ClickItem_Weapon");
 			shopItem.name = shopBuyInfo.Id;
 		}
@@ -221,11 +221,11 @@ public class ItemShop : LobbyMono
 
 	private void LoadItem_Character(int i)
 	{
-		int num = 0;
+		int index = 0;
 		string[] shopBuyInfos = TableMgr.GetShopBuyInfos(BuyType.Character);
-		foreach (string text in shopBuyInfos)
+		foreach (string key in shopBuyInfos)
 		{
-			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Character, text);
+			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Character, key);
 			ShopItem shopItem = CustomMathf.Instantiate<ShopItem>(baseItem, tfLists[i]);
 			bool check = false;
 			if (shopBuyInfo.targetId == GameDataMgr.playerData.equipCharacterSkin)
@@ -234,7 +234,7 @@ public class ItemShop : LobbyMono
 				check = true;
 			}
 			shopItem.SetShopID(shopBuyInfo.Id);
-			shopItem.SetCharacter(this, num++, shopBuyInfo.targetId, !GameDataMgr.playerData.possessCharacterSkin.Contains(shopBuyInfo.targetId), check);
+			shopItem.SetCharacter(this, index++, shopBuyInfo.targetId, !GameDataMgr.playerData.possessCharacterSkin.Contains(shopBuyInfo.targetId), check);
 			shopItem.tfCharacter.GetComponentInChildren<Animator>().runtimeAnimatorController = characterDefaultAnim;
 			SetCallback(shopItem, "ClickItem_Character");
 			characterItems.Add(shopBuyInfo.targetId, shopItem);
@@ -245,11 +245,11 @@ public class ItemShop : LobbyMono
 
 	private void LoadItem_Pet(int i)
 	{
-		int num = 0;
+		int index = 0;
 		string[] shopBuyInfos = TableMgr.GetShopBuyInfos(BuyType.Pet);
-		foreach (string text in shopBuyInfos)
+		foreach (string key in shopBuyInfos)
 		{
-			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Pet, text);
+			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Pet, key);
 			ShopItem shopItem = CustomMathf.Instantiate<ShopItem>(baseItem, tfLists[i]);
 			bool check = false;
 			if (shopBuyInfo.targetId == GameDataMgr.playerData.equipPet)
@@ -258,7 +258,7 @@ public class ItemShop : LobbyMono
 				check = true;
 			}
 			shopItem.SetShopID(shopBuyInfo.Id);
-			shopItem.SetPet(this, num++, shopBuyInfo.targetId, !GameDataMgr.playerData.possessPet.Contains(shopBuyInfo.targetId), check);
+			shopItem.SetPet(this, index++, shopBuyInfo.targetId, !GameDataMgr.playerData.possessPet.Contains(shopBuyInfo.targetId), check);
 			SetCallback(shopItem, "ClickItem_Pet");
 			shopItem.name = shopBuyInfo.Id;
 		}
@@ -267,33 +267,33 @@ public class ItemShop : LobbyMono
 
 	private void LoadItem_Item(int i)
 	{
-		int num = 0;
+		int index = 0;
 		string[] shopBuyInfos = TableMgr.GetShopBuyInfos(BuyType.Item);
-		foreach (string text in shopBuyInfos)
+		foreach (string key in shopBuyInfos)
 		{
-			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Item, text);
+			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Item, key);
 			ShopItemInfo itemInfo = TableMgr.GetItemInfo(EItemType.Shop, shopBuyInfo.targetId);
 			ShopItem shopItem = CustomMathf.Instantiate<ShopItem>(baseItem, tfLists[i]);
 			shopItem.SetShopID(shopBuyInfo.Id);
-			shopItem.SetItem(this, num++, itemInfo.modelName, itemInfo.Id);
+			shopItem.SetItem(this, index++, itemInfo.modelName, itemInfo.Id);
 			SetCallback(shopItem, "ClickItem_Item");
 			shopItem.toggle.enabled = false;
 			// Finds where this item sits among the saved picks, so the selection bar shows it in
 			// the same slot. If the id is saved twice, the last match wins.
-			int num2 = -1;
+			int selectIndex = -1;
 			for (int j = 0; j < GameDataMgr.playerData.selectItem.Count; j++)
 			{
 				if (itemInfo.Id == GameDataMgr.playerData.selectItem[j])
 				{
-					num2 = j;
+					selectIndex = j;
 				}
 			}
-			bool flag = num2 != -1;
-			shopItem.toggle.Set(flag);
-			if (flag)
+			bool isSelected = selectIndex != -1;
+			shopItem.toggle.Set(isSelected);
+			if (isSelected)
 			{
 				listSelectionItems.Add(shopItem);
-				selectionItem.SetItem(itemInfo.modelName, num2);
+				selectionItem.SetItem(itemInfo.modelName, selectIndex);
 			}
 			shopItem.name = shopBuyInfo.Id;
 		}
@@ -302,19 +302,19 @@ public class ItemShop : LobbyMono
 
 	private void LoadItem_Skill(int i)
 	{
-		int num = 0;
+		int index = 0;
 		string[] shopBuyInfos = TableMgr.GetShopBuyInfos(BuyType.Skill);
-		foreach (string text in shopBuyInfos)
+		foreach (string key in shopBuyInfos)
 		{
-			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Skill, text);
+			ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Skill, key);
 			SkillInfo skillInfo = TableMgr.GetSkillInfo(shopBuyInfo.targetId);
 			ShopItem shopItem = CustomMathf.Instantiate<ShopItem>(baseItem, tfLists[i]);
 			shopItem.SetShopID(shopBuyInfo.Id);
-			shopItem.SetSkill(this, num++, skillInfo.modelName, skillInfo.Id);
+			shopItem.SetSkill(this, index++, skillInfo.modelName, skillInfo.Id);
 			SetCallback(shopItem, "ClickItem_Skill");
-			bool flag = GameDataMgr.playerData.selectSkills.Contains(skillInfo.Id);
-			shopItem.toggle.Set(flag);
-			if (flag)
+			bool isSelected = GameDataMgr.playerData.selectSkills.Contains(skillInfo.Id);
+			shopItem.toggle.Set(isSelected);
+			if (isSelected)
 			{
 				listSelectionSkills.Add(shopItem);
 			}
@@ -388,7 +388,7 @@ public class ItemShop : LobbyMono
 	/// </summary>
 	private bool CheckGoods()
 	{
-		bool flag = false;
+		bool isNotEnough = false;
 		if (selectionInfo.goodsType == GoodsType.Crystal)
 		{
 			if (lobbyMian.Crystal >= selectionInfo.goodsValue)
@@ -397,7 +397,7 @@ public class ItemShop : LobbyMono
 			}
 			else
 			{
-				flag = true;
+				isNotEnough = true;
 			}
 		}
 		else if (lobbyMian.Gold >= selectionInfo.goodsValue)
@@ -406,9 +406,9 @@ public class ItemShop : LobbyMono
 		}
 		else
 		{
-			flag = true;
+			isNotEnough = true;
 		}
-		if (flag)
+		if (isNotEnough)
 		{
 			// On low funds the popup's accept must be pressed twice, tracked by isGaudeCashShop,
 			// before the matching cash shop opens; cancel clears the flag.
@@ -437,7 +437,7 @@ public class ItemShop : LobbyMono
 				isGaudeCashShop = false;
 			});
 		}
-		return flag;
+		return isNotEnough;
 	}
 
 	/// <summary>
@@ -489,24 +489,23 @@ public class ItemShop : LobbyMono
 		{
 			return;
 		}
-		int num = 0;
 		// Tab is chosen by object name; any name not matched opens list 4.
-		num = ((toggle.name == "Gun") ? 0 : ((toggle.name == "Character") ? 1 : ((toggle.name == "Pet") ? 2 : ((toggle.name == "Item") ? 3 : 4))));
-		if (currentList == num)
+		int targetList = ((toggle.name == "Gun") ? 0 : ((toggle.name == "Character") ? 1 : ((toggle.name == "Pet") ? 2 : ((toggle.name == "Item") ? 3 : 4))));
+		if (currentList == targetList)
 		{
 			return;
 		}
 		// Removing a running spring tween stops it moving the camera after the new position is
 		// set.
-		SpringPosition component = tfDragCamera.GetComponent<SpringPosition>();
-		if (component != null)
+		SpringPosition springPosition = tfDragCamera.GetComponent<SpringPosition>();
+		if (springPosition != null)
 		{
-			UnityEngine.Object.Destroy(component);
+			Destroy(springPosition);
 		}
 		ResetTepList();
 		objectRotationOffset = Quaternion.identity;
 		NGUITools.SetActive(tfLists[currentList].gameObject, false);
-		currentList = num;
+		currentList = targetList;
 		NGUITools.SetActive(tfLists[currentList].gameObject, true);
 		int index = 0;
 		if (currentList < 3)
@@ -544,10 +543,10 @@ public class ItemShop : LobbyMono
 		}
 		lobbyMian.ClickShop(isShopShow);
 		isShopShow = !isShopShow;
-		TweenPosition tweenPosition = TweenPosition.Begin(base.gameObject, 0.3f, myTransform.localPosition + Vector3.down * (isShopShow ? (0f - showListValue) : showListValue));
+		TweenPosition tweenPosition = TweenPosition.Begin(gameObject, 0.3f, myTransform.localPosition + Vector3.down * (isShopShow ? -showListValue : showListValue));
 		tweenPosition.from = myTransform.localPosition;
 		tweenPosition.method = UITweener.Method.EaseInOut;
-		tweenPosition = TweenPosition.Begin(tfItemListTap.gameObject, 0.3f, tfItemListTap.localPosition + Vector3.left * (isShopShow ? (0f - showTapValue) : showTapValue));
+		tweenPosition = TweenPosition.Begin(tfItemListTap.gameObject, 0.3f, tfItemListTap.localPosition + Vector3.left * (isShopShow ? -showTapValue : showTapValue));
 		tweenPosition.method = UITweener.Method.EaseInOut;
 		isShowMove = true;
 	}
@@ -616,8 +615,8 @@ public class ItemShop : LobbyMono
 				// Only one skill is kept, and the earlier one is refunded in gold.
 				if (listSelectionSkills.Count > 1)
 				{
-					ShopBuyInfo shopBuyInfo2 = TableMgr.GetShopBuyInfo(BuyType.Skill, listSelectionSkills[0].value);
-					lobbyMian.Gold += (int)shopBuyInfo2.value;
+					ShopBuyInfo shopBuyInfo = TableMgr.GetShopBuyInfo(BuyType.Skill, listSelectionSkills[0].value);
+					lobbyMian.Gold += (int)shopBuyInfo.value;
 					listSelectionSkills.RemoveAt(0);
 				}
 				GameDataMgr.playerData.selectSkills.Clear();
@@ -658,9 +657,9 @@ public class ItemShop : LobbyMono
 				selectionInfo.shopItem.SetLock(false);
 				currentTapSelectionCheck[1] = null;
 				lobbyMian.randomMachine.SetActive(true);
-				RandomMachine component = lobbyMian.randomMachine.GetComponent<RandomMachine>();
-				component.ShowResult(selectionInfo.shopItem.value);
-				lobbyMian.popupMono.Push(component);
+				RandomMachine randomMachine = lobbyMian.randomMachine.GetComponent<RandomMachine>();
+				randomMachine.ShowResult(selectionInfo.shopItem.value);
+				lobbyMian.popupMono.Push(randomMachine);
 				GoogleAnalyticsV3.getInstance().LogItem(selectionInfo.shopItem.shopID, selectionInfo.shopItem.value, string.Empty, "캐릭터", selectionInfo.goodsValue, 1L);
 				GoogleAnalyticsV3.getInstance().LogEvent("아이템 구매", "캐릭터", selectionInfo.shopItem.value, 1L);
 			}
@@ -723,9 +722,9 @@ public class ItemShop : LobbyMono
 			listSelectionSkills.Remove(currentTapSelectionCheck[4]);
 			lobbyMian.Gold += selectionInfo.goodsValue;
 			GameDataMgr.playerData.selectSkills.Clear();
-			ShopItem shopItem2 = currentTapSelectionCheck[4];
+			ShopItem shopItem = currentTapSelectionCheck[4];
 			currentTapSelectionCheck[4] = null;
-			EventDelegate.Execute(shopItem2.button.onClick);
+			EventDelegate.Execute(shopItem.button.onClick);
 		}
 		NGUITools.PlaySound(ResourceMgr.GetSound("Ui_cancel"));
 	}
@@ -759,10 +758,10 @@ public class ItemShop : LobbyMono
 			currentTapSelectionCheck[0] = item;
 		}
 		// The description is shown on every click, even when the selection does not change.
-		ShopBuyInfo shopBuyInfo2 = TableMgr.GetShopBuyInfo(BuyType.Weapon, item.value);
-		if (shopBuyInfo2.expId != string.Empty)
+		ShopBuyInfo explanationInfo = TableMgr.GetShopBuyInfo(BuyType.Weapon, item.value);
+		if (explanationInfo.expId != string.Empty)
 		{
-			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(shopBuyInfo2.expId));
+			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(explanationInfo.expId));
 		}
 	}
 
@@ -825,10 +824,10 @@ public class ItemShop : LobbyMono
 			}
 			currentTapSelectionCheck[2] = item;
 		}
-		ShopBuyInfo shopBuyInfo2 = TableMgr.GetShopBuyInfo(BuyType.Pet, item.value);
-		if (shopBuyInfo2.expId != string.Empty)
+		ShopBuyInfo explanationInfo = TableMgr.GetShopBuyInfo(BuyType.Pet, item.value);
+		if (explanationInfo.expId != string.Empty)
 		{
-			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(shopBuyInfo2.expId));
+			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(explanationInfo.expId));
 		}
 	}
 
@@ -859,10 +858,10 @@ public class ItemShop : LobbyMono
 			}
 			currentTapSelectionCheck[3] = item;
 		}
-		ShopBuyInfo shopBuyInfo2 = TableMgr.GetShopBuyInfo(BuyType.Item, item.value);
-		if (shopBuyInfo2.expId != string.Empty)
+		ShopBuyInfo explanationInfo = TableMgr.GetShopBuyInfo(BuyType.Item, item.value);
+		if (explanationInfo.expId != string.Empty)
 		{
-			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(shopBuyInfo2.expId));
+			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(explanationInfo.expId));
 		}
 	}
 
@@ -888,10 +887,10 @@ public class ItemShop : LobbyMono
 			}
 			currentTapSelectionCheck[4] = item;
 		}
-		ShopBuyInfo shopBuyInfo2 = TableMgr.GetShopBuyInfo(BuyType.Skill, item.value);
-		if (shopBuyInfo2.expId != string.Empty)
+		ShopBuyInfo explanationInfo = TableMgr.GetShopBuyInfo(BuyType.Skill, item.value);
+		if (explanationInfo.expId != string.Empty)
 		{
-			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(shopBuyInfo2.expId));
+			shopTopGroup.ShowExplanation(TableMgr.LocalizeString(explanationInfo.expId));
 		}
 	}
 }

@@ -15,8 +15,8 @@ public class LobbyEventButton : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		widget = base.GetComponent<UIWidget>();
-		boxCollider2D = base.GetComponent<BoxCollider2D>();
+		widget = GetComponent<UIWidget>();
+		boxCollider2D = GetComponent<BoxCollider2D>();
 		boxCollider2D.enabled = false;
 		isShow = false;
 		NGUIMath.MoveRect(widget, showRandomMachine, 0f);
@@ -27,7 +27,7 @@ public class LobbyEventButton : MonoBehaviour
 		if (!isShow)
 		{
 			isShow = true;
-			TweenPosition tweenPosition = TweenPosition.Begin(base.gameObject, 0.5f, base.transform.localPosition + Vector3.right * (0f - showRandomMachine));
+			TweenPosition tweenPosition = TweenPosition.Begin(gameObject, 0.5f, transform.localPosition + Vector3.right * -showRandomMachine);
 			tweenPosition.method = UITweener.Method.EaseOut;
 		}
 	}
@@ -38,7 +38,7 @@ public class LobbyEventButton : MonoBehaviour
 		{
 			boxCollider2D.enabled = false;
 			isShow = false;
-			TweenPosition tweenPosition = TweenPosition.Begin(base.gameObject, 0.5f, base.transform.localPosition + Vector3.right * showRandomMachine);
+			TweenPosition tweenPosition = TweenPosition.Begin(gameObject, 0.5f, transform.localPosition + Vector3.right * showRandomMachine);
 			tweenPosition.method = UITweener.Method.EaseOut;
 		}
 	}
